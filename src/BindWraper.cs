@@ -1,0 +1,7 @@
+using SLua;
+using UnityEngine;
+
+public class BindWraper : MonoBehaviour
+{
+    public object wraper;
+}

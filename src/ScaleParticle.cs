@@ -1,0 +1,61 @@
+/*
+ * Keeps child particle effects in scale with this object. Start records each child system's start
+ * size, start speed and gravity modifier. Update then multiplies those base values by the object's
+ * world x scale.
+ */
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ScaleParticle : MonoBehaviour {
+	
+    struct PsScaleStruct
+    {
+        public ParticleSystem ps;
+        public float startSize;
+        public float startSpeed;
+        public float gravityModifier;
+    }
+
+    /// <summary>
+    /// The stored base values are what keep the scaling from compounding over frames.
+    /// </summary>
+    List<PsScaleStruct> listScalePs;
+
+	// Use this for initialization
+	void Start () {
+
+        listScalePs = new List<PsScaleStruct>();
+
+        ParticleSystem[] systems = GetComponentsInChildren<ParticleSystem>();
+
+        foreach (ParticleSystem s in systems)
+        {
+            PsScaleStruct pss = new PsScaleStruct();
+            pss.ps = s;
+            pss.startSize = s.startSize;
+            pss.startSpeed = s.startSpeed;
+            pss.gravityModifier = s.gravityModifier;
+            listScalePs.Add(pss);
+        }
+	}
+
+    PsScaleStruct pss;
+	
+	// Update is called once per frame
+	void Update () {
+
+        // Only the x component is used. When the scale is exactly 1 the loop is skipped, so the
+        // systems keep whatever values they were last given. Example: startSize 2 at scale 0.5
+        // becomes 1.
+        if (transform.lossyScale.x != 1.0f)
+        {
+            for (int i = 0; i < listScalePs.Count; i++)
+            {
+                pss = listScalePs[i];
+                pss.ps.startSize = pss.startSize * transform.lossyScale.x;
+                pss.ps.startSpeed = pss.startSpeed * transform.lossyScale.x;
+                pss.ps.gravityModifier = pss.gravityModifier * transform.lossyScale.x;
+            }
+        }
+	}
+}
