@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Every test starts from a fresh player and an empty write path; the data folder is the project's Assets.
+public abstract class TestEnv : IDisposable
+{
+	protected readonly string Persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	public static string RepoRoot
+	{
+		get
+		{
+			var d = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
+			return d.FullName;
+		}
+	}
+
+	protected TestEnv()
+	{
+		PlayerLoop.Reset();
+		Directory.CreateDirectory(Persistent);
+		Application.persistentDataPath = Persistent;
+		Application.dataPath = Path.Combine(RepoRoot, "Assets");
+		Application.streamingAssetsPath = null;
+	}
+
+	protected static void Frames(int n, float dt = 1 / 30f) { for (int i = 0; i < n; i++) PlayerLoop.Step(dt); }
+
+	public virtual void Dispose()
+	{
+		PlayerLoop.Reset();
+		try { Directory.Delete(Persistent, true); } catch (IOException) { }
+	}
+}
