@@ -1,7 +1,6 @@
 using UnityEngine;
 using Codes;
 using UnityEngine.SceneManagement;
-using PureMVC.Patterns;
 using UnityEngine.Events;
 
 [SLua.CustomLuaClass]

@@ -2,7 +2,6 @@
  * After Play, copies StartTransform's position onto the effect every frame, leaving rotation
  * alone, and calls Destroy once that transform is gone.
  */
-using LuaInterface.InternalWikiSample;
 using UnityEngine;
 
 public class EffectFixedPosition: BaseEffect

@@ -5,7 +5,6 @@
  * both ends onto the transforms' current positions, so the link follows moving actors. Once the
  * End object is inactive in the hierarchy, UpFrame calls Destroy instead of moving the ends.
  */
-using LuaInterface.InternalWikiSample;
 using UnityEngine;
 using System.Collections;
 using Core.Util;

@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using Core.Util;
-using Core.Resource;
 using System.Collections.Generic;
 
 public class GameEffectManager : MonoBehaviour

@@ -20,6 +20,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine.Video;
 using Ionic.Zlib;
 using Firebase.Messaging;
+using Core.Framework;
 
 
 [SLua.CustomLuaClassAttribute]
@@ -240,7 +241,7 @@ public class GameMain : MonoBehaviour
     {
         TDDebug.Log("GameMain Start!!");
 
-        if (Lang.lang == (int)Lang.Language.Japanese)
+        if (Lang.lang == (int)Lang.langType.JP)
         {
             if (!string.Equals(SDKWraper.GetSDKName(), "null"))
             {
@@ -276,7 +277,7 @@ public class GameMain : MonoBehaviour
         {
             // On a first Japanese launch there is no saved zip key yet, so a storage-permission
             // notice must be acknowledged before the host is created.
-            if (Lang.lang == (int)Lang.Language.Japanese)
+            if (Lang.lang == (int)Lang.langType.JP)
             {
                 string data  = ConfigManager.GetInstance().GetEx(GameMain.ZipKeyName);
                 if (data == null)

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using Core.Root;
 using Core.Util;
 using SLua;
-using folk;
 
 [CustomLuaClass]
 public class GameObjectWraper : MonoBehaviour

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SLua;
 using System.IO;
 using System.Collections;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Text;
 using System.Security.Cryptography;

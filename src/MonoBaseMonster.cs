@@ -3,8 +3,6 @@
  * ReachEnd reports through rcb with its ID.
  */
 using UnityEngine;
-using TDUtil;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public  class MonoBaseMonster : MonoBaseActor {
 

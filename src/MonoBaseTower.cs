@@ -2,7 +2,6 @@
  * Tower variant of the actor that tags itself Tower and sets its actor type on Start.
  */
 using UnityEngine;
-using TDUtil;
 
 public class MonoBaseTower : MonoBaseActor {
 

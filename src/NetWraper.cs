@@ -8,6 +8,7 @@
 using UnityEngine;
 using System.Net.Sockets;
 using SLua;
+using Core.Framework;
 
 [CustomLuaClass]
 public class NetWraper

@@ -12,6 +12,7 @@ using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
+using Core.Framework;
 public class SocketProxy
 {
 	static string AES_PWD = string.Empty;

@@ -4,7 +4,6 @@
  * out.
  */
 using System.Collections.Generic;
-using TDUtil;
 
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using ICSharpCode.SharpZipLib.Zip.Compression;
@@ -12,11 +11,8 @@ using ICSharpCode.SharpZipLib.Zip.Compression;
 using DG.Tweening;
 using UnityEngine;
 
-using Mosframe;
-using Telepathy;
 
 using Core.Util;
-using Core.Base;
 
 namespace Core.Framework
 {
