@@ -1,7 +1,8 @@
 // Stand-in for SLua: LuaDLL, the raw Lua C API calls the project makes, forwarded to KeraLua's Lua 5.4.
 using System;
 using System.Collections.Concurrent;
-using KeraLua;
+using KLua = KeraLua.Lua;
+using KFunction = KeraLua.LuaFunction;
 
 namespace SLua
 {
@@ -14,11 +15,11 @@ namespace SLua
     public static class LuaDLL
     {
         // Native callbacks must stay alive while Lua holds them; a C# exception must never unwind into Lua.
-        static readonly ConcurrentDictionary<LuaCSFunction, LuaFunction> natives = new ConcurrentDictionary<LuaCSFunction, LuaFunction>();
+        static readonly ConcurrentDictionary<LuaCSFunction, KFunction> natives = new ConcurrentDictionary<LuaCSFunction, KFunction>();
 
-        internal static Lua S(IntPtr l) => Lua.FromIntPtr(l) ?? throw new InvalidOperationException("no Lua state");
+        internal static KLua S(IntPtr l) => KLua.FromIntPtr(l) ?? throw new InvalidOperationException("no Lua state");
 
-        internal static LuaFunction Native(LuaCSFunction f) => natives.GetOrAdd(f, fn => l =>
+        internal static KFunction Native(LuaCSFunction f) => natives.GetOrAdd(f, fn => l =>
         {
             try { return fn(l); }
             catch (Exception e) { UnityEngine.Debug.LogError(e); return 0; }
