@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using SLua;
 
 /// <summary>
@@ -35,5 +37,19 @@ public class TDDebug
 	public static void Error(string msg)
 	{
 		Debug.LogError(msg);
+	}
+
+	/// <summary>
+	/// True when the pointer (the first touch, else the mouse) is over a uGUI element.
+	/// </summary>
+	public static bool CheckUGuiRaycastObjects()
+	{
+		if (EventSystem.current == null)
+			return false;
+		PointerEventData eventData = new PointerEventData(EventSystem.current);
+		eventData.position = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
+		List<RaycastResult> list = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(eventData, list);
+		return list.Count > 0;
 	}
 }

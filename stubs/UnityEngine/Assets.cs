@@ -226,6 +226,14 @@ namespace UnityEngine
 			if (type == typeof(Rect)) { var a = F(); return new Rect(a[0], a[1], a[2], a[3]); }
 			if (type == typeof(LayerMask)) return (LayerMask)int.Parse(v, inv);
 			if (type.IsArray && type.GetElementType() == typeof(string)) return v.Split(',');
+			if (typeof(Object).IsAssignableFrom(type)) return AssetBundle.FindAsset(v.Trim(), type);
+			if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
+			{
+				var names = v.Split(',');
+				var arr = Array.CreateInstance(type.GetElementType(), names.Length);
+				for (int i = 0; i < names.Length; i++) arr.SetValue(AssetBundle.FindAsset(names[i].Trim(), type.GetElementType()), i);
+				return arr;
+			}
 			return System.Convert.ChangeType(v, type, inv);
 		}
 	}

@@ -68,7 +68,8 @@ namespace UnityEngine
 		}
 		/// <summary>Settings: GAME_DATA_PATH (default ./Assets), GAME_PERSISTENT_PATH (default ./PersistentData), GAME_STREAMING_PATH (default dataPath/StreamingAssets).</summary>
 		public static string dataPath { get; set; } = Setting("GAME_DATA_PATH", "Assets");
-		public static string persistentDataPath { get; set; } = Setting("GAME_PERSISTENT_PATH", "PersistentData");
+		public static string persistentDataPath { get { Directory.CreateDirectory(s_Persistent); return s_Persistent; } set { s_Persistent = value; } }
+		static string s_Persistent = Setting("GAME_PERSISTENT_PATH", "PersistentData");
 		public static string streamingAssetsPath { get { return s_Streaming ?? dataPath + "/StreamingAssets"; } set { s_Streaming = value; } }
 		static string s_Streaming = Environment.GetEnvironmentVariable("GAME_STREAMING_PATH");
 		public static string temporaryCachePath { get { return persistentDataPath + "/Cache"; } }

@@ -241,6 +241,7 @@ namespace UnityEngine
 		{
 			foreach (var go in GameObject.s_All.ToArray()) if (go.transform.parent == null) Object.DestroyImmediate(go);
 			s_Behaviours.Clear(); s_Started.Clear(); s_Destroy.Clear();
+			AssetBundle.UnloadAll();
 			lock (s_Later) s_Later.Clear();
 			Time.Reset();
 			Application.ResetQuit();

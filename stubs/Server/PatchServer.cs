@@ -1,0 +1,82 @@
+// Stand-in for the patch and web servers: serves a folder over plain HTTP GET and answers a POST with the body it received.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace StandInServer
+{
+	public sealed class PatchServer : IDisposable
+	{
+		readonly TcpListener m_Listener;
+		readonly string m_Root;
+		public int Port { get; }
+
+		public PatchServer(int port, string root)
+		{
+			m_Root = Path.GetFullPath(root);
+			m_Listener = new TcpListener(IPAddress.Loopback, port);
+			m_Listener.Start();
+			Port = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
+			Task.Run(AcceptLoop);
+		}
+
+		async Task AcceptLoop()
+		{
+			while (true)
+			{
+				TcpClient client;
+				try { client = await m_Listener.AcceptTcpClientAsync(); } catch (Exception) { return; }
+				_ = Task.Run(() => Serve(client));
+			}
+		}
+
+		void Serve(TcpClient client)
+		{
+			using (client)
+			{
+				try
+				{
+					NetworkStream s = client.GetStream();
+					string head = ReadHead(s);
+					string[] request = head.Split("\r\n")[0].Split(' ');
+					int length = 0;
+					foreach (var line in head.Split("\r\n"))
+						if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(line.Substring(15).Trim());
+					var body = new byte[length];
+					for (int got = 0, n; got < length; got += n) if ((n = s.Read(body, got, length - got)) <= 0) break;
+					string path = Uri.UnescapeDataString(request[1].Split('?')[0]).TrimStart('/');
+					if (request[0] == "POST") { Console.WriteLine("patch server: POST /" + path + " " + Encoding.UTF8.GetString(body)); Answer(s, 200, body); return; }
+					string file = Path.GetFullPath(Path.Combine(m_Root, path));
+					bool ok = file.StartsWith(m_Root) && File.Exists(file);
+					Console.WriteLine("patch server: GET /" + path + (ok ? "" : " (not found)"));
+					Answer(s, ok ? 200 : 404, ok ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("not found"));
+				}
+				catch (IOException) { }
+			}
+		}
+
+		static string ReadHead(Stream s)
+		{
+			var sb = new StringBuilder();
+			while (!sb.ToString().EndsWith("\r\n\r\n"))
+			{
+				int b = s.ReadByte();
+				if (b < 0) break;
+				sb.Append((char)b);
+			}
+			return sb.ToString();
+		}
+
+		static void Answer(Stream s, int status, byte[] body)
+		{
+			byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+			s.Write(head, 0, head.Length);
+			s.Write(body, 0, body.Length);
+		}
+
+		public void Dispose() { m_Listener.Stop(); }
+	}
+}
