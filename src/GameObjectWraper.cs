@@ -14,7 +14,7 @@ public class GameObjectWraper : MonoBehaviour
 
     private Transform tran;
 
-    private void Start()
+    private void Awake()
     {
         tran = this.gameObject.transform;
     }

@@ -149,6 +149,7 @@ return wrap, newclass, link, setmetatable({}, { __mode = 'v' })
         {
             get
             {
+                if (L == IntPtr.Zero) return null; // a closed state holds nothing
                 int top = lua.GetTop();
                 lua.PushGlobalTable();
                 foreach (var part in path.Split('.'))
