@@ -33,12 +33,10 @@ end";
 
 	static LuaTable Boot()
 	{
-		SceneManager.LoadScene("LoginScene");
-		LuaFiles.WriteScript("supdate", Supdate);
 		LuaFiles.WritePack("_", ("util", "return { twice = function(x) return 2 * x end }"));
-		LuaManager.GetInstance();
-		for (int i = 0; i < 60 && (LuaManager.luaState == null || LuaManager.luaState["result"] == null); i++) Frames(1);
-		return LuaManager.luaState["result"] as LuaTable;
+		LuaTest.Boot(Supdate);
+		for (int i = 0; i < 30 && LuaTest.Get("result") == null; i++) Frames(1);
+		return LuaTest.Get("result") as LuaTable;
 	}
 
 	[Fact]
