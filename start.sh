@@ -8,4 +8,4 @@ dotnet stubs/Server/bin/Debug/net10.0/Server.dll --game-port 9100 --http-port 91
 server=$!
 trap 'kill $server' EXIT
 sleep 1
-dotnet host/bin/Debug/net10.0/Host.dll "$@"
+WWW_HOST_MAP="eltsres.cdn.example=127.0.0.1:9101" dotnet host/bin/Debug/net10.0/Host.dll --press box_button --press button_yes "$@"

@@ -27,6 +27,12 @@ public abstract class TestEnv : IDisposable
 		Application.persistentDataPath = Persistent;
 		Application.dataPath = Path.Combine(RepoRoot, "Assets");
 		Application.streamingAssetsPath = null;
+		// statics a fresh process starts without
+		typeof(ConfigManager).GetField("_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		GameMain.OnUpdate = null;
+		GameMain.KeyCallBack = null;
+		GameMain.OnRayCast = null;
+		GameMain.appfocus_callback = null;
 	}
 
 	protected static void Frames(int n, float dt = 1 / 30f) { for (int i = 0; i < n; i++) PlayerLoop.Step(dt); }

@@ -1,0 +1,208 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using SLua;
+using StandInServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// J1-J7: the client started as the host starts it (LoginScene, then the [RuntimeInitializeOnLoadMethod] methods, then frames).
+public class BootTests : TestEnv
+{
+	public BootTests()
+	{
+		Application.streamingAssetsPath = Persistent + "/package";
+		GameMain.is_mainlogin_run = false; // a fresh process
+	}
+
+	public override void Dispose()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		base.Dispose();
+	}
+
+	// the shipped start script (StreamingAssets/luascripts/supdate.ls), here a test one
+	static void ShipStartScript(string source)
+	{
+		Directory.CreateDirectory(Application.streamingAssetsPath + "/luascripts");
+		File.WriteAllBytes(Application.streamingAssetsPath + "/luascripts/supdate.ls", LuaFiles.Encrypt(Encoding.UTF8.GetBytes(source)));
+	}
+
+	static void StartClient()
+	{
+		SceneManager.LoadScene("LoginScene");
+		foreach (var m in typeof(GameMain).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)))
+			if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null) m.Invoke(null, null);
+	}
+
+	// the player presses a shown uGUI button
+	static bool Press(string name)
+	{
+		var b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name);
+		b?.onClick.Invoke();
+		return b != null;
+	}
+
+	static string BoxText() { return GameObject.Find("box_text")?.GetComponent<Text>().text; }
+
+	static void RunUntilBooted()
+	{
+		for (int i = 0; i < 200 && LuaTest.Get("booted") == null; i++) { Press("box_button"); Frames(1); }
+		Assert.Equal(true, LuaTest.Get("booted"));
+	}
+
+	static ConfigManager SavedConfig() { var c = new ConfigManager(); c.init(); return c; }
+
+	[Fact]
+	public void FirstLaunchShowsTheNoticePlaysTheIntroAndRunsTheStartScript()
+	{
+		ShipStartScript("function main() booted = true end");
+		StartClient();
+		Frames(1);
+		Assert.StartsWith("更新データのダウンロード", BoxText());
+		Assert.Null(GameObject.Find("_gameMain"));
+		Press("box_button");
+		Frames(3);
+		Assert.NotNull(GameObject.Find("VideoCamera(Clone)"));
+		Assert.NotNull(GameObject.Find("_SDK"));
+		RunUntilBooted();
+		var config = SavedConfig();
+		Assert.Equal("0", config.GetEx("IsPlayVideo"));
+		Assert.Equal("201812040946", config.GetEx("sZipKey"));
+		Assert.NotNull(GameObject.Find("_NetManager"));
+	}
+
+	[Fact]
+	public void LaterLaunchSkipsNoticeAndIntro()
+	{
+		File.WriteAllText(Persistent + "/td_config.cfg", "sZipKey:201812040946\nIsPlayVideo:0\n");
+		ShipStartScript("function main() booted = true end");
+		StartClient();
+		Frames(1);
+		Assert.Null(BoxText());
+		RunUntilBooted();
+		Assert.Null(GameObject.Find("VideoCamera(Clone)"));
+	}
+
+	[Fact]
+	public void AnotherResourceKeyWipesDownloadedResources()
+	{
+		File.WriteAllText(Persistent + "/td_config.cfg", "sZipKey:old\nIsPlayVideo:0\n");
+		foreach (var f in new[] { "assetbundles/ngui/a.and", "luascripts/supdate.ls", "photos/p.png", "downlist.cfg" })
+			Codes.FileUtil.SaveByteFile(Persistent + "/" + f, new byte[] { 1 });
+		ShipStartScript("function main() booted = true end");
+		StartClient();
+		RunUntilBooted();
+		Assert.False(Directory.Exists(Persistent + "/assetbundles"));
+		Assert.False(File.Exists(Persistent + "/downlist.cfg"));
+		Assert.True(File.Exists(Persistent + "/photos/p.png"));
+		Assert.Equal("201812040946", SavedConfig().GetEx("sZipKey"));
+	}
+
+	[Fact]
+	public void OfflineStartShowsTheBoxAndRetriesOnOk()
+	{
+		File.WriteAllText(Persistent + "/td_config.cfg", "sZipKey:201812040946\nIsPlayVideo:0\n");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		StartClient();
+		Frames(1);
+		Assert.Equal(Lang.str0003, BoxText());
+		Press("box_button");
+		Assert.Equal(Lang.str0003, BoxText());
+		Assert.Null(GameObject.Find("_gameMain"));
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Press("box_button");
+		Assert.NotNull(GameObject.Find("_gameMain"));
+	}
+
+	void Booted()
+	{
+		File.WriteAllText(Persistent + "/td_config.cfg", "sZipKey:201812040946\nIsPlayVideo:0\n");
+		ShipStartScript("function main() booted = true end");
+		StartClient();
+		RunUntilBooted();
+	}
+
+	[Fact]
+	public void LuaHooksTickKeysTapsAndFocus()
+	{
+		Booted();
+		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+		cam.AddComponent<Camera>();
+		cam.transform.position = new Vector3(0, 0, -10);
+		var cube = new GameObject("enemy") { layer = LayerMask.NameToLayer("Actor") };
+		cube.AddComponent<BoxCollider>();
+		LuaTest.Run(@"ticks = 0
+GameMain.OnUpdate = function() ticks = ticks + 1 end
+GameMain.KeyCallBack = function(k) key = k end
+GameMain.OnRayCast = function(w, x, y, z) hit = w:GetName() hitz = z end
+GameMain.appfocus_callback = function(f) focus = f end");
+		Frames(5, 0.001f);
+		Thread.Sleep(40);
+		Frames(1);
+		Assert.InRange((double)LuaTest.Get("ticks"), 1.0, 3.0);
+		Input.PressKey(KeyCode.Escape);
+		Frames(1);
+		Assert.Equal(27.0, LuaTest.Get("key"));
+		var center = new Vector2(Screen.width / 2, Screen.height / 2);
+		Input.mousePosition = center;
+		Input.SetTouches(new Touch { position = center, phase = TouchPhase.Began });
+		Frames(1);
+		Input.SetTouches(new Touch { position = center, phase = TouchPhase.Ended });
+		Frames(1);
+		Input.SetTouches();
+		Assert.Equal("enemy", LuaTest.Get("hit"));
+		Assert.Equal(-0.5, (double)LuaTest.Get("hitz"), 3);
+		PlayerLoop.SendPause(true);
+		Assert.Equal(false, LuaTest.Get("focus"));
+	}
+
+	[Fact]
+	public void HttpCallsReachTheServerAndAnswerLua()
+	{
+		string root = Persistent + "/web";
+		Directory.CreateDirectory(root + "/elts_jp/resources/ios");
+		File.WriteAllText(root + "/hello.txt", "hi there");
+		File.WriteAllText(root + "/elts_jp/resources/ios/check_state.cfg", GameMain.clientVersion);
+		using (var server = new PatchServer(0, root))
+		{
+			Booted();
+			string url = "http://127.0.0.1:" + server.Port;
+			LuaTest.Run(@"
+GameMain.HttpGetTextCall('" + url + @"/hello.txt', function(t) got = t end, function(e) goterr = e end)
+GameMain.HttpGetTextCall('" + url + @"/missing.txt', function(t) got2 = t end, function(e) err = e end)
+GameMain.SendHttpPost('" + url + @"/post', { 'a', 'b' }, { '1', 'x y' }, function(t) posted = t end, function(e) end)");
+			for (int i = 0; i < 400 && (LuaTest.Get("got") == null || LuaTest.Get("err") == null || LuaTest.Get("posted") == null); i++) { Thread.Sleep(5); Frames(1); }
+			Assert.Equal("hi there", LuaTest.Get("got"));
+			Assert.StartsWith("404", (string)LuaTest.Get("err"));
+			Assert.Equal("a=1&b=x+y", LuaTest.Get("posted"));
+			Environment.SetEnvironmentVariable("WWW_HOST_MAP", "eltsres.cdn.example=127.0.0.1:" + server.Port);
+			try { LuaTest.Run("state = GameMain.GetInstance():IsIOSCheckState()"); }
+			finally { Environment.SetEnvironmentVariable("WWW_HOST_MAP", null); }
+			Assert.Equal(true, LuaTest.Get("state"));
+		}
+	}
+
+	[Fact]
+	public void MoviesEndTheirCallbacksAndRestartBuildsANewHost()
+	{
+		Booted();
+		var oldHost = GameMain.GetInstance();
+		LuaTest.Run("GameMain.GetInstance():PlayMovie('op', function() movie = 'done' end, 5)");
+		Frames(1);
+		Assert.Null(LuaTest.Get("movie"));
+		Frames(1);
+		Assert.Equal("done", LuaTest.Get("movie"));
+		LuaTest.Run("GameMain.OnUpdate = function() end GameMain.GetInstance():ReStart()");
+		Frames(2);
+		Assert.Null(GameMain.OnUpdate);
+		Assert.True(oldHost == null);
+		Assert.NotNull(GameMain.GetInstance());
+		Assert.NotNull(GameObject.Find("_gameMain"));
+	}
+}
