@@ -205,4 +205,84 @@ GameMain.SendHttpPost('" + url + @"/post', { 'a', 'b' }, { '1', 'x y' }, functio
 		Assert.NotNull(GameMain.GetInstance());
 		Assert.NotNull(GameObject.Find("_gameMain"));
 	}
+
+	static void WritePng(string path, int w, int h, Color c)
+	{
+		var t = new Texture2D(w, h);
+		t.SetPixels(Enumerable.Repeat(c, w * h).ToArray());
+		File.WriteAllBytes(path, t.EncodeToPNG());
+	}
+
+	static Texture2D ReadPng(string path) { var t = new Texture2D(2, 2); Assert.True(t.LoadImage(File.ReadAllBytes(path))); return t; }
+
+	[Fact]
+	public void ImagesLoadIntoUiTexturesAndScreenshotsAreSavedAsPng()
+	{
+		Booted();
+		var photo = new GameObject("photo");
+		var tex = photo.AddComponent<UITexture>();
+		WritePng(Persistent + "/shot.png", 8, 4, Color.red);
+		LuaTest.Run(@"w = NGUIWraper.GetWraper(GameObjectWraper.Find('photo'):GetTransform().gameObject)
+GameMain.GetInstance():SetUITexture(w, '" + Persistent + @"/shot.png')
+SystemWraper.CaptureScreen('screen.png')
+SystemWraper.CaptureScreenReadPixel('" + Persistent + @"/read.png')");
+		Frames(2);
+		Assert.Equal(8, tex.mainTexture.width);
+		var loaded = tex.mainTexture;
+		LuaTest.Run("GameMain.GetInstance():DestroyPhotoTexture()");
+		Assert.True(loaded == null);
+		Assert.Equal(Screen.width, ReadPng(Persistent + "/screen.png").width);
+		Assert.Equal(Screen.height, ReadPng(Persistent + "/read.png").height);
+		LuaTest.Run("SystemWraper.CompressScreenshotImage('shot.png', 4, 2) SystemWraper.LoadTextureByIO(w, 'shot.png', 4, 2)");
+		var small = ReadPng(Persistent + "/shot.png");
+		Assert.Equal((4, 2), (small.width, small.height));
+		Assert.Equal(Color.red, small.GetPixel(1, 1));
+		Assert.Equal(4, tex.mainTexture.width);
+		SystemWraper.CombinImage(small, ReadPng(Persistent + "/read.png"));
+		Assert.Equal(4, ReadPng(Persistent + "/hello.png").width);
+		LuaTest.Run("SystemWraper.DeleteFile('" + Persistent + "/hello.png')");
+		Assert.False(File.Exists(Persistent + "/hello.png"));
+	}
+
+	[Fact]
+	public void SystemHelpersAnswerLua()
+	{
+		Booted();
+		var cam = new GameObject("Main Camera");
+		new GameObject("color").transform.SetParent(cam.transform);
+		new GameObject("obj").transform.SetParent(new GameObject("holder").transform);
+		var city = new GameObject("CityCamera");
+		city.transform.SetParent(new GameObject("LayerMover").transform);
+		var mover = city.AddComponent<LayerMover>();
+		LuaTest.Run(@"r = {}
+r.md5 = SystemWraper.md5('abc') r.md5s = SystemWraper.GetStringMD5('abc') r.md5u = SystemWraper.GetMD5('abc')
+r.rand = SystemWraper.GetRandomString(12, true, false, false, false, '')
+r.gb, r.gbk, r.big5, r.notgb = SystemWraper.IsGBCode('中'), SystemWraper.IsGBKCode('中'), SystemWraper.IsBig5Code('中'), SystemWraper.IsGBCode('a')
+r.dis, r.len = SystemWraper.DisableGig5('aé中ア'), SystemWraper.GetStringLen('a中')
+r.enc, r.esc = SystemWraper.GetUrlEncode('a b&c'), SystemWraper.GetEscapeURL('http://h/a b')
+r.device, r.plat, r.w = SystemWraper.deviceName, SystemWraper.GetPlateform(), SystemWraper.ScreenWidth()
+SystemWraper.SetMainCity(false) r.city = SystemWraper.GetMainCity()
+SystemWraper.FogEnable(true) SystemWraper.SceneColorEnable(false) SystemWraper.FinishDown() SystemWraper.SetCityMove(-3, 4, 2, 0.5)
+SystemWraper.ChangeLayer(GameObjectWraper.Find('holder'), 5, true)
+SystemWraper.OpenURL('http://example.org') SystemWraper.GC() SystemWraper.ClearAll() SystemWraper.QuitApplication()");
+		var r = (LuaTable)LuaTest.Get("r");
+		Assert.Equal("900150983CD24FB0D6963F7D28E17F72", r["md5"]);
+		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", r["md5s"]);
+		Assert.Equal(r["md5s"], r["md5u"]);
+		Assert.Matches("^[0-9]{12}$", (string)r["rand"]);
+		Assert.Equal(new object[] { true, true, true, false }, new[] { r["gb"], r["gbk"], r["big5"], r["notgb"] });
+		Assert.Equal("aé中*", r["dis"]);
+		Assert.Equal(3.0, r["len"]);
+		Assert.Equal("a%20b%26c", r["enc"]);
+		Assert.Equal("http://h/a%20b", r["esc"]);
+		Assert.Equal(new object[] { SystemInfo.deviceModel, "Android", (double)Screen.width, false }, new[] { r["device"], r["plat"], r["w"], r["city"] });
+		Assert.True(RenderSettings.fog);
+		Assert.False(cam.transform.GetChild(0).gameObject.activeSelf);
+		Assert.True(GameMain.downFinish);
+		Assert.Equal((2f, 0.5f), (mover.strength, mover.duration));
+		Assert.Equal(5, GameObject.Find("holder/obj").layer);
+		Assert.True(Application.quitRequested);
+		SystemWraper.SetMainCity(true);
+		GameMain.downFinish = false;
+	}
 }
