@@ -242,6 +242,11 @@ SystemWraper.CaptureScreenReadPixel('" + Persistent + @"/read.png')");
 		Assert.Equal(4, ReadPng(Persistent + "/hello.png").width);
 		LuaTest.Run("SystemWraper.DeleteFile('" + Persistent + "/hello.png')");
 		Assert.False(File.Exists(Persistent + "/hello.png"));
+		var giri = new GameObject("giri").AddComponent<TouchGiri>();
+		new GameObject("cam").AddComponent<Camera>().transform.SetParent(giri.transform);
+		giri.Init(giri.gameObject);
+		LuaTest.Run("GameObjectWraper.Find('giri'):GetTransform():GetComponent('TouchGiri'):CaptureCamera('photo')");
+		Assert.Equal((720, 1280), (ReadPng(Persistent + "/photo.png").width, ReadPng(Persistent + "/photo.png").height));
 	}
 
 	[Fact]
