@@ -90,6 +90,24 @@ public class BootTests : TestEnv
 	}
 
 	[Fact]
+	public void AStoredVideoFlagReplaysTheIntroAndATapSkipsIt()
+	{
+		File.WriteAllText(Persistent + "/td_config.cfg", "sZipKey:201812040946\nIsPlayVideo:1\n");
+		ShipStartScript("function main() booted = true end");
+		StartClient();
+		Frames(3);
+		Assert.NotNull(GameObject.Find("VideoCamera(Clone)"));
+		Input.SetMouseButton(0, true, Vector3.zero);
+		Frames(1);
+		Input.SetMouseButton(0, false, Vector3.zero);
+		Frames(1);
+		Assert.NotNull(GameObject.Find("_luaManager"));
+		Assert.True(Time.time < 0.5f);
+		RunUntilBooted();
+		Assert.Equal("1", SavedConfig().GetEx("IsPlayVideo"));
+	}
+
+	[Fact]
 	public void AnotherResourceKeyWipesDownloadedResources()
 	{
 		File.WriteAllText(Persistent + "/td_config.cfg", "sZipKey:old\nIsPlayVideo:0\n");
