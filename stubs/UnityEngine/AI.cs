@@ -80,8 +80,9 @@ namespace UnityEngine.AI
 		{
 			if (!Moving) return;
 			Vector3 pos = transform.position, to = m_Destination - pos;
-			float step = m_Speed * Time.deltaTime, left = to.magnitude - m_StoppingDistance;
-			transform.position = pos + to.normalized * Mathf.Min(step, left);
+			// full steps until inside the stopping distance (never past the destination), as an agent brakes within it
+			float step = m_Speed * Time.deltaTime;
+			transform.position = pos + to.normalized * Mathf.Min(step, to.magnitude);
 			Vector3 flat = new Vector3(to.x, 0, to.z);
 			if (m_UpdateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
 		}

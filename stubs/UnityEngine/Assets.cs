@@ -226,6 +226,7 @@ namespace UnityEngine
 			if (type == typeof(Rect)) { var a = F(); return new Rect(a[0], a[1], a[2], a[3]); }
 			if (type == typeof(LayerMask)) return (LayerMask)int.Parse(v, inv);
 			if (type.IsArray && type.GetElementType() == typeof(string)) return v.Split(',');
+			if (type == typeof(List<string>)) return v.Split(',').ToList();
 			if (typeof(Object).IsAssignableFrom(type)) return AssetBundle.FindAsset(v.Trim(), type);
 			if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
 			{

@@ -31,7 +31,7 @@ public class ActorTests : WorldEnv
 	}
 
 	// The model's animator; its clips get the end event an artist puts on them (AnimationCallBack.Awake replaces a clip's events).
-	static Animator Model(string name = "hero")
+	static Animator AnimatorWithEndEvents(string name = "hero")
 	{
 		var anim = GameObject.Find(name + "(Clone)").GetComponent<Animator>();
 		foreach (var clip in anim.runtimeAnimatorController.animationClips)
@@ -44,7 +44,7 @@ public class ActorTests : WorldEnv
 	{
 		Boot("", Actor("hero"));
 		Await(@"ActorWraper.Create('hero', 1, function(a) actor = a end)", "actor");
-		var anim = Model();
+		var anim = AnimatorWithEndEvents();
 		var entered = new System.Collections.Generic.List<string>();
 		anim.GetBehaviour<StateMachine>().StateEnter = (a, info) => entered.Add(info.IsName("skill01") ? "skill01" : info.IsName("attack01") ? "attack01" : "other");
 		Frames(1);
@@ -71,6 +71,160 @@ public class ActorTests : WorldEnv
 		Frames(15);
 		Assert.Equal("move", Lua("ended[2]"));
 		Assert.Equal(new Vector3(0, 0, 3), anim.transform.parent.position);
+	}
+
+	const string Lane = @"""Waypoint Manager""
+  +SWS.WaypointManager
+  lane
+    +SWS.PathManager
+    p0 pos=0,0,0
+    p1 pos=0,0,10
+    p2 pos=0,0,20
+    p3 pos=0,0,30
+  side
+    +SWS.PathManager
+    q0 pos=50,0,0
+    q1 pos=50,0,10
+";
+
+	[Fact]
+	public void J38_LaneJumpMoveAndNavigation()
+	{
+		Boot("", Actor("hero"));
+		Place(Lane);
+		Await(@"ActorWraper.Create('hero', 1, function(a) actor = a end)", "actor");
+		var t = GameObject.Find("hero").transform;
+		LuaTest.Run("actor:BeginAction(5, 'lane', 2)");
+		Assert.InRange(t.position.z, 19f, 21f);
+		Frames(31);
+		Assert.InRange(t.position.z, 3f, 7f);
+		Assert.Equal(0.0, Num("actor:ToMoveCurrentPoint()"));
+		LuaTest.Run("actor:AddProgress(2)");
+		Frames(1);
+		Assert.InRange(t.position.z, 13f, 17f);
+		Assert.Equal(1.0, Num("actor:ToMoveCurrentPoint()"));
+		Assert.InRange(Num("actor:GetPointPos(2)[3]"), 19, 21);
+		Assert.InRange(Num("actor:DisToFinish()"), 15, 35);
+		LuaTest.Run("actor:PauseMove(true)");
+		float z = t.position.z;
+		Frames(10);
+		Assert.Equal(z, t.position.z);
+		LuaTest.Run("actor:PauseMove(false); actor:MoveReverse(true)");
+		Frames(16);
+		Assert.InRange(t.position.z, z - 4, z - 1.5f);
+		LuaTest.Run("actor:Restart()");
+		Frames(1);
+		Assert.InRange(t.position.z, -2f, 2f);
+		LuaTest.Run("actor:SetPath('side')");
+		Frames(1);
+		Assert.InRange(t.position.x, 48f, 52f);
+		LuaTest.Run("actor:StopMove()");
+		Frames(1);
+		Assert.Null(t.GetComponent<SWS.splineMove>());
+		Assert.Null(t.GetComponent<TDMove>());
+
+		LuaTest.Run("actor:SetPos(0, 0, 0); actor:JumpTo({4, 0, 0}, 1, 2)");
+		Frames(15);
+		Assert.InRange(t.position.y, 1.9f, 2.1f);
+		Frames(16);
+		Assert.Equal(new Vector3(4, 0, 0), t.position);
+		LuaTest.Run("actor:MoveTo({4, 0, 10}, 10); actor:StopAction()");
+		Frames(10);
+		Assert.Equal(new Vector3(4, 0, 0), t.position);
+
+		LuaTest.Run("actor:AddNavMeshAgent(6, 120, 8, 0.5, 0.3, 2); actor:SetDestination(4, 0, 6)");
+		Assert.False((bool)Lua("actor:Reached()"));
+		Frames(31);
+		Assert.True((bool)Lua("actor:Reached()"));
+		Assert.Equal(0.5, Num("actor:GetStoppingDistance()"), 3);
+		LuaTest.Run("actor:StopNavMesh(); actor:SetDestination(4, 0, 0)");
+		Frames(10);
+		Assert.False((bool)Lua("actor:Reached()"));
+		LuaTest.Run("actor:ResumeNavMesh(); actor:RemoveNavMesh()");
+		Assert.Null(t.GetComponent<UnityEngine.AI.NavMeshAgent>());
+	}
+
+	// The showcase model: it turns on its own, sways with the device, and its organs answer touches (TouchGiri with a camera).
+	static readonly string Showcase = Model.Replace("hero_ctrl\n", "hero_ctrl\n  +RotateAnim Speed=0,90,0\n  +TouchGiri OrganList=body TouchOrganAnimList=skill01\n") + @"  halo
+    +GyroMove x_speed=1 y_speed=1 Max_X=0.5 Max_Y=0.5
+  eye pos=0,1,-10
+    +Camera
+    +TweenValue IsForProgbar=false IsCamera=true
+";
+
+	[Fact]
+	public void J39_LooksGeometryHangingPointsTogglesAndTouchGiriCalls()
+	{
+		Boot("", Actor("hero", Showcase), Actor("pet"));
+		Await(@"ActorWraper.Create('hero', 1, function(a) actor = a end)
+			ActorWraper.Create('pet', 1, function(a) pet = a end)", "pet");
+		Frames(1);
+		var hero = GameObject.Find("hero").transform;
+		var model = hero.GetChild(0);
+		var mat = model.Find("body").GetComponent<Renderer>();
+		LuaTest.Run(@"actor:SetShaderFloat('_Outline', 0.8); actor:SetShaderInt('_Value', 3)
+			actor:SetShaderColor('_hitcolor', 0, 1, 0, 1)
+			r = { f = actor:GetShaderFloat('_Outline'), i = actor:GetShaderInt('_Value'), c = actor:GetShaderColor('_hitcolor'), none = actor:GetShaderInt('_Nope') }
+			actor:SetActorColor(1, 'ff0000', 0.2, false); actor:SetActorColor(0.5, '0000ff', 0.2, false)");
+		Assert.Equal(0.8, Num("r.f"), 3);
+		Assert.Equal(3.0, Num("r.i"));
+		Assert.Equal(1.0, Num("r.c[2]"));
+		Assert.Equal(-1.0, Num("r.none"));
+		Assert.Equal(1f, mat.material.GetFloat("_Value"));
+		Assert.Equal(Color.red, mat.material.GetColor("_hitcolor"));
+		Frames(7);
+		Assert.Equal(0f, mat.material.GetFloat("_Value"));
+
+		LuaTest.Run("actor:PingPongScale(1)");
+		Frames(1);
+		Assert.NotEqual(Vector3.zero, hero.localPosition);
+		System.Threading.Thread.Sleep(120);
+		Frames(1);
+		Assert.Equal(Vector3.zero, hero.localPosition);
+
+		LuaTest.Run(@"actor:SetPos(0, 0, 0); actor:SetRotate(0, 0, 0); pet:SetPos(0, 0, 5)
+			d = { ahead = actor:TargetInRange(pet, 4, 10, 0.5, 0.5), far = actor:TargetInRange(pet, 3, 10, 0.5, 0.5),
+				p = actor:GetDistancePoint(90, 2, 'root_point'), q = ActorWraper.GetDustabceToPoint({1, 0, 1}, 180, 3) }
+			actor:SetRotate(0, 90, 0); d.side = actor:TargetInRange(pet, 4, 10, 0.5, 0.5); d.wide = actor:TargetInRange(pet, 4, 85, 0.5, 0.5)");
+		Assert.Equal(true, Lua("d.ahead"));
+		Assert.Equal(false, Lua("d.far"));
+		Assert.Equal(false, Lua("d.side"));
+		Assert.Equal(true, Lua("d.wide"));
+		Assert.Equal(2.0, Num("d.p[1]"), 3);
+		Assert.Equal(1.0, Num("d.p[2]"), 3);
+		Assert.Equal(-2.0, Num("d.q[3]"), 3);
+
+		LuaTest.Run("actor:AddHangingPoint(2, pet)");
+		var pet = GameObject.Find("pet").transform;
+		Assert.Same(model.GetChild(2), pet.parent);
+		pet.localEulerAngles = new Vector3(0, 30, 0);
+		Frames(1);
+		Assert.Equal(Vector3.zero, pet.localEulerAngles);
+		LuaTest.Run("actor:SetHangingPoint('weapon', pet)");
+		Assert.Equal("weapon", pet.parent.name);
+		LuaTest.Run("pet:RemoveHangingPoint()");
+		Assert.Equal("_CharacterManager", pet.parent.name);
+
+		var turn = model.eulerAngles.y;
+		LuaTest.Run("actor:SetRotateAnim(false); actor:SetGyroMove(false)");
+		Input.acceleration = new Vector3(1, 1, 0);
+		var halo = model.Find("halo").position;
+		Frames(5);
+		Assert.Equal(turn, model.eulerAngles.y);
+		Assert.Equal(halo, model.Find("halo").position);
+		LuaTest.Run("actor:SetRotateAnim(true); actor:SetGyroMove(true)");
+		Frames(5);
+		Assert.NotEqual(turn, model.eulerAngles.y);
+		Assert.InRange(model.Find("halo").position.x - halo.x, 0.2f, 0.5f);
+
+		LuaTest.Run(@"started = {}
+			actor:InitTouchGiri(actor); actor:SetAnimStartDelegate(function(name) started[#started + 1] = name end)
+			actor:PlayAllAnim('skill01'); actor:PlayCamera(5, 9, 0, 0.5)
+			tg = actor:GetTouchGiri()");
+		Frames(20);
+		Assert.Equal("skill01", Lua("started[1]"));
+		Assert.Equal(9f, model.Find("eye").GetComponent<Camera>().orthographicSize);
+		Assert.NotNull(Lua("tg"));
 	}
 
 	static double[] Vec(object t)

@@ -69,6 +69,14 @@ public abstract class WorldEnv : TestEnv
 		return ("effect", name, new[] { (name + ".prefab", text.Replace("fx\n", name + "\n")) });
 	}
 
+	/// <summary>Puts the described objects into the scene, awake, under their own names.</summary>
+	protected static GameObject Place(string description)
+	{
+		GameObject last = null;
+		foreach (var root in AssetFiles.Describe(description)) { last = Object.Instantiate(root); last.name = root.name; }
+		return last;
+	}
+
 	protected static object Lua(string expr) { LuaTest.Run("__r = " + expr); return LuaTest.Get("__r"); }
 	protected static double Num(string expr) { return System.Convert.ToDouble(Lua(expr)); }
 
