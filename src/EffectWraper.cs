@@ -173,11 +173,11 @@ public class EffectWraper : MonoBehaviour
 
         if (aw == null)
         {
-            transform.parent.SetParent(GameEffectManager.GetInstance().transform);
+            transform.SetParent(GameEffectManager.GetInstance().transform);
         }
         else
         {
-            transform.parent.SetParent(aw.GetTransform());
+            transform.SetParent(aw.GetTransform());
         }
     }
     public static void AllPause(bool pause)
