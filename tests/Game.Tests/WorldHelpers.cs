@@ -77,6 +77,11 @@ public abstract class WorldEnv : TestEnv
 		return last;
 	}
 
+	protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.02f)
+	{
+		Assert.True(Vector3.Distance(expected, actual) <= tolerance, "expected " + expected + ", got " + actual);
+	}
+
 	protected static object Lua(string expr) { LuaTest.Run("__r = " + expr); return LuaTest.Get("__r"); }
 	protected static double Num(string expr) { return System.Convert.ToDouble(Lua(expr)); }
 
