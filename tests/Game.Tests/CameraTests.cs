@@ -103,4 +103,94 @@ public class CameraTests : WorldEnv
 		Assert.InRange(GameCamera.cameraTarget.x, 9.99f, 10.2f);
 		Near(new Vector3(GameCamera.cameraTarget.x, 20, -20), CamPos());
 	}
+
+	[Fact]
+	public void J42_OrbitCamerasFollowOrbitZoomShakeAndHide()
+	{
+		Boot();
+		Place("target pos=0,0,0\n");
+		Place("orbit\n  +Camera\n  +MobileSimpleRpgCamera zoomSmoothing=0\n");
+		Place("desk\n  +Camera\n  +SimpleRpgCamera zoomSmoothing=0\n");
+		LuaTest.Run(@"c = MobileSimpleRpgCamera.GetCamera(); t = GameObjectWraper.Find('target'):GetTransform()
+			c.target = t; c.minDistance = 4; c.maxDistance = 12; c.distance = 30; c.minAngle = 0; c.maxAngle = 60
+			c:SetCameraRotate(90, 80); c:SetTargetOffset(0, 1)
+			d = SimpleRpgCamera.GetCamera(); d.target = t; d.distance = 6; d.allowRotation = false");
+		Frames(1);
+		var orbit = GameObject.Find("orbit").transform;
+		Assert.Equal(12f, Vector3.Distance(orbit.position, new Vector3(0, 1, 0)), 3);
+		Assert.Equal(60.0, Num("c:GetCameraRotateY()"), 3);
+		Assert.Equal(90.0, Num("c:GetCameraRotateX()"), 3);
+		Assert.Equal(1.0, Num("c:GetTargetOffsetY()"));
+		Assert.True(orbit.position.x < 0);
+		Near(new Vector3(0, 0, -6), GameObject.Find("desk").transform.position);
+
+		// one finger turns, two fingers pinch in to zoom out
+		Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(700, 300), deltaPosition = new Vector2(100, 0) });
+		Frames(1);
+		Assert.Equal(130.0, Num("c:GetCameraRotateX()"), 3);
+		LuaTest.Run("c.distance = 6");
+		Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(600, 300), deltaPosition = new Vector2(50, 0) },
+			new Touch { fingerId = 1, phase = TouchPhase.Moved, position = new Vector2(700, 300), deltaPosition = new Vector2(-50, 0) });
+		Frames(1);
+		Assert.Equal(7.0, Num("c.distance"), 3);
+		Input.SetTouches();
+
+		LuaTest.Run("c:PlayAnim(4, 10, 0.3)");
+		Frames(12);
+		Assert.Equal(10.0, Num("c.distance"), 3);
+
+		Frames(1);
+		var rest = orbit.position;
+		LuaTest.Run("c:VibrationCamera({-0.2, -0.2, -0.2}, {0.2, 0.2, 0.2}, {3, 3, 3}, 0.3)");
+		float most = 0;
+		for (int i = 0; i < 5; i++) { Frames(1); most = Mathf.Max(most, Vector3.Distance(rest, orbit.position)); }
+		Assert.InRange(most, 0.05f, 0.35f);
+		Frames(10);
+		Assert.Null(orbit.GetComponent<VibrationCamera>());
+		Assert.Equal(rest, orbit.position);
+		LuaTest.Run("c:SetActive(false)");
+		Assert.False(orbit.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J43_CameraManagerFollowsSwitchesBlendsAndShakes()
+	{
+		var target = new GameObject("hero").transform;
+		var cm = CameraManager.GetInstance();
+		Frames(1);
+		cm.lookTarget = target;
+		cm.SmoothSwitch(new CameraData { distance = 10, xAngle = 0, yAngle = 30, fov = 40, smoothTime = 0.01f });
+		Frames(10);
+		var rot = Quaternion.Euler(30, 0, 0);
+		Near(rot * new Vector3(0, 0, -10) + Vector3.up, cm.transform.position, 0.05f);
+		Assert.Equal(40f, cm.main.fieldOfView);
+		Assert.Equal(rot, cm.transform.rotation);
+
+		target.position = new Vector3(5, 0, 0);
+		cm.Switch(new CameraData { distance = 10, xAngle = 0, yAngle = 30, fov = 40, smoothTime = 0.01f, vertMove = 2 });
+		Frames(10);
+		Near(rot * new Vector3(0, 0, -10) + new Vector3(5, 3, 0), cm.transform.position, 0.05f);
+
+		cm.SetDynamic(5, 90, 45, 20, 60, null, 0);
+		Assert.True(cm.BDynamic);
+		Frames(120);
+		Assert.False(cm.BDynamic);
+		var dyn = cm.GetDynamic();
+		Assert.Equal(90f, dyn[0], 1);
+		Assert.Equal(60f, dyn[3], 1);
+
+		var rest = cm.transform.position;
+		cm.Shake(0.5f, 10, Vector3.up, 0.2f);
+		Frames(2);
+		Assert.True(cm.transform.position.y > rest.y);
+		Frames(20);
+		Near(rest, cm.transform.position, 0.05f);
+
+		cm.lookTarget = null;
+		cm.SetPos(new Vector3(1, 2, 3)); cm.SetRotate(new Vector3(0, 90, 0)); cm.SetFov(25);
+		Assert.Equal(new Vector3(1, 2, 3), cm.transform.position);
+		Assert.Equal(25f, cm.main.fieldOfView);
+		cm.SetLookAt(new Vector3(1, 2, 10));
+		Near(Vector3.forward, cm.transform.forward, 0.001f);
+	}
 }
