@@ -144,13 +144,6 @@ public class ActorTests : WorldEnv
 		Assert.Null(t.GetComponent<UnityEngine.AI.NavMeshAgent>());
 	}
 
-	// The showcase model: it turns on its own, sways with the device, and its organs answer touches (TouchGiri with a camera).
-	static readonly string Showcase = Model.Replace("hero_ctrl\n", "hero_ctrl\n  +RotateAnim Speed=0,90,0\n  +TouchGiri OrganList=body TouchOrganAnimList=skill01\n") + @"  halo
-    +GyroMove x_speed=1 y_speed=1 Max_X=0.5 Max_Y=0.5
-  eye pos=0,1,-10
-    +Camera
-    +TweenValue IsForProgbar=false IsCamera=true
-";
 
 	[Fact]
 	public void J39_LooksGeometryHangingPointsTogglesAndTouchGiriCalls()

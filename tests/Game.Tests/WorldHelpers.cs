@@ -27,6 +27,13 @@ public abstract class WorldEnv : TestEnv
   ""skill01#fire"" tag=ShowEffect
     +MeshRenderer
 ";
+	// The showcase model: it turns on its own, sways with the device, and its organs answer touches (TouchGiri with a camera).
+	public static readonly string Showcase = Model.Replace("hero_ctrl\n", "hero_ctrl\n  +RotateAnim Speed=0,90,0\n  +TouchGiri OrganList=body TouchOrganAnimList=skill01\n") + @"  halo
+    +GyroMove x_speed=1 y_speed=1 Max_X=0.5 Max_Y=0.5
+  eye pos=0,1,-10
+    +Camera
+    +TweenValue IsForProgbar=false IsCamera=true
+";
 	public const string Effect = "fx\n  Start\n  End\n  +ParticleSystem\n";
 
 	string oldSuffix;
