@@ -99,6 +99,9 @@ public class ActorTests : WorldEnv
 		Frames(31);
 		Assert.InRange(t.position.z, 3f, 7f);
 		Assert.Equal(0.0, Num("actor:ToMoveCurrentPoint()"));
+		LuaTest.Run("actor:SetSpeed(10)");
+		Assert.Equal(10.0, Num("actor:GetMoveSpeed()"));
+		Assert.Equal(2f, t.GetChild(0).GetComponent<Animator>().speed);
 		LuaTest.Run("actor:AddProgress(2)");
 		Frames(1);
 		Assert.InRange(t.position.z, 13f, 17f);
@@ -140,7 +143,11 @@ public class ActorTests : WorldEnv
 		LuaTest.Run("actor:StopNavMesh(); actor:SetDestination(4, 0, 0)");
 		Frames(10);
 		Assert.False((bool)Lua("actor:Reached()"));
-		LuaTest.Run("actor:ResumeNavMesh(); actor:RemoveNavMesh()");
+		LuaTest.Run("actor:ResumeNavMesh(); actor:SetNavSpeed(30); edge = actor:DistanceToEdge(9, 0, 9)");
+		Frames(8);
+		Assert.InRange(t.position.z, 0f, 0.5f);
+		Assert.Equal(9.0, Num("edge[3]"));
+		LuaTest.Run("actor:RemoveNavMesh()");
 		Assert.Null(t.GetComponent<UnityEngine.AI.NavMeshAgent>());
 	}
 
