@@ -13,6 +13,8 @@ namespace StandInServer
 		readonly TcpListener m_Listener;
 		readonly string m_Root;
 		public int Port { get; }
+		/// <summary>A GET's path, once its file is read and before it is answered.</summary>
+		public event Action<string> Served;
 
 		public PatchServer(int port, string root)
 		{
@@ -52,7 +54,9 @@ namespace StandInServer
 					string file = Path.GetFullPath(Path.Combine(m_Root, path));
 					bool ok = file.StartsWith(m_Root) && File.Exists(file);
 					Console.WriteLine("patch server: GET /" + path + (ok ? "" : " (not found)"));
-					Answer(s, ok ? 200 : 404, ok ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("not found"));
+					byte[] data = ok ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("not found");
+					Served?.Invoke(path);
+					Answer(s, ok ? 200 : 404, data);
 				}
 				catch (IOException) { }
 			}

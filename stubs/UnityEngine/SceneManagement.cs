@@ -102,8 +102,10 @@ namespace UnityEngine.SceneManagement
 			if (s_Active == s.m_Handle) s_Active = s_Loaded.Count > 0 ? s_Loaded[0].m_Handle : 0;
 			sceneUnloaded?.Invoke(s);
 		}
-		public static bool UnloadScene(string name) { var s = GetSceneByName(name); if (!s.IsValid()) return false; Unload(s); return true; }
-		public static bool UnloadScene(Scene s) { if (!s.isLoaded) return false; Unload(s); return true; }
+		// As in Unity, the last loaded scene stays: only loading another one replaces it.
+		static bool NotLast(Scene s) { if (s_Loaded.Count > 1) return true; Debug.LogError("Unloading the last loaded scene " + s.path + " is not supported."); return false; }
+		public static bool UnloadScene(string name) { var s = GetSceneByName(name); if (!s.IsValid() || !NotLast(s)) return false; Unload(s); return true; }
+		public static bool UnloadScene(Scene s) { if (!s.isLoaded || !NotLast(s)) return false; Unload(s); return true; }
 		public static AsyncOperation UnloadSceneAsync(string name)
 		{
 			var op = new AsyncOperation();
