@@ -27,15 +27,22 @@ public abstract class UpdateEnv : TestEnv
 		Application.streamingAssetsPath = Package;
 		Server = new StandInServer.PatchServer(0, Site);
 		Server.Served += p => { lock (Served) Served.Add(p); };
-		// the config singleton keeps the values of the last test's write path
-		typeof(ConfigManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		ForgetConfig();
 		ConfigManager.GetInstance();
+	}
+
+	// the config singleton would keep the values read from another test's write path
+	static void ForgetConfig()
+	{
+		typeof(ConfigManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		((Dictionary<string, string>)typeof(ConfigManager).GetField("ConfigInfo", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 
 	public override void Dispose()
 	{
 		Server.Dispose();
 		AssetBundleManage.GetInstance().Clear();
+		ForgetConfig();
 		base.Dispose();
 	}
 
