@@ -205,13 +205,19 @@ namespace UnityEngine
 				if (value.StartsWith("@") && refs != null)
 					refs.Add(find =>
 					{
-						GameObject go = find(value.Substring(1));
-						set(go == null ? null : type == typeof(GameObject) ? (object)go : go.GetComponent(type));
+						object Ref(string path, Type t) { GameObject go = find(path.Trim().Substring(1)); return go == null ? null : t == typeof(GameObject) ? (object)go : go.GetComponent(t); }
+						if (!IsList(type)) { set(Ref(value, type)); return; }
+						var list = (System.Collections.IList)Activator.CreateInstance(type);
+						foreach (var p in value.Split(',')) list.Add(Ref(p, type.GetGenericArguments()[0]));
+						set(list);
 					});
 				else set(Convert(value, type));
 				return;
 			}
 		}
+
+		// A List<T> field takes a comma list of values (or of @paths).
+		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 
 		public static object Convert(string v, Type type)
 		{
@@ -227,6 +233,12 @@ namespace UnityEngine
 			if (type == typeof(LayerMask)) return (LayerMask)int.Parse(v, inv);
 			if (type.IsArray && type.GetElementType() == typeof(string)) return v.Split(',');
 			if (typeof(Object).IsAssignableFrom(type)) return AssetBundle.FindAsset(v.Trim(), type);
+			if (IsList(type))
+			{
+				var list = (System.Collections.IList)Activator.CreateInstance(type);
+				foreach (var s in v.Split(',')) list.Add(Convert(s.Trim(), type.GetGenericArguments()[0]));
+				return list;
+			}
 			if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
 			{
 				var names = v.Split(',');

@@ -267,13 +267,14 @@ namespace UnityEngine
 			for (Transform t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// A path starting with '/' starts at a root object; without it, its first object may have a parent.
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
 			{
 				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
 				foreach (var go in s_All)
-					if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
+					if ((go.transform.parent == null || name[0] != '/') && go.name == parts[0] && go.activeInHierarchy)
 					{
 						var t = go.transform.Find(parts[1]);
 						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
