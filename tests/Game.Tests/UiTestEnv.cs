@@ -23,18 +23,28 @@ ngui_root layer=UI
 	readonly List<string> listed = new List<string>();
 	readonly Dictionary<string, List<string>> deps = new Dictionary<string, List<string>>();
 	readonly string oldSuffix;
+	// Errors and exceptions logged while the test runs (an exception in an engine callback is logged, not thrown).
+	protected readonly List<string> Errors = new List<string>();
 
-	protected UiTestEnv() { oldSuffix = GameMain.res_suffix; GameMain.res_suffix = ".and"; }
-	public override void Dispose() { base.Dispose(); GameMain.res_suffix = oldSuffix; }
+	protected UiTestEnv()
+	{
+		oldSuffix = GameMain.res_suffix;
+		GameMain.res_suffix = ".and";
+		Debug.logged += OnLog;
+	}
+	void OnLog(string text, LogType type) { if (type == LogType.Exception) Errors.Add(text); }
+	public override void Dispose() { Debug.logged -= OnLog; base.Dispose(); GameMain.res_suffix = oldSuffix; }
 
 	static readonly string[] Dirs = { "ngui", "actor", "effect", "audio", "scenes" };
 
-	/// <summary>A bundle `assetbundles/dir/name.and` holding one prefab named name (and its dependencies on other bundles of the folder).</summary>
-	protected void Bundle(string dir, string name, string prefab, params string[] dependsOn)
+	/// <summary>A bundle `assetbundles/dir/name.and`: the prefab named name first, then any other entries; deps names bundles of the folder it depends on.</summary>
+	protected void Bundle(string dir, string name, string prefab, string deps = "", params (string name, string text)[] extra)
 	{
-		Zip("assetbundles/" + dir + "/" + name + ".and", (name + ".prefab", prefab));
-		if (!deps.ContainsKey(dir)) deps[dir] = new List<string>();
-		deps[dir].Add(name + ".and: " + string.Join(", ", System.Array.ConvertAll(dependsOn, d => d + ".and")));
+		var entries = new List<(string, string)> { (name + ".prefab", prefab) };
+		entries.AddRange(extra);
+		Zip("assetbundles/" + dir + "/" + name + ".and", entries.ToArray());
+		if (!this.deps.ContainsKey(dir)) this.deps[dir] = new List<string>();
+		this.deps[dir].Add(name + ".and: " + string.Join(", ", System.Array.ConvertAll(deps.Split(' ', System.StringSplitOptions.RemoveEmptyEntries), d => d + ".and")));
 	}
 
 	void Zip(string path, params (string name, string text)[] entries)
