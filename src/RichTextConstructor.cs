@@ -752,7 +752,7 @@ public class RichTextConstructor : MonoBehaviour {
                 raw = lastcolor + raw;
             }
 
-            var temp_color = GetLastColorMark(raw, 0);
+            var temp_color = GetLastColorMark(raw, raw.Length);
             if (!temp_color.Equals(string.Empty))
             {
                 lastcolor = temp_color;
