@@ -80,6 +80,20 @@ end");
 		Until("__ui_ready");
 	}
 
+	/// <summary>Points Application.dataPath at a copy of the project's Assets with the given files added (path under Assets, text).</summary>
+	protected void DataWith(params (string path, string text)[] files)
+	{
+		string src = Application.dataPath, dst = Path.Combine(Persistent, "Assets");
+		foreach (var f in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dst, Path.GetRelativePath(src, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		foreach (var f in files) { Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dst, f.path))); File.WriteAllText(Path.Combine(dst, f.path), f.text); }
+		Application.dataPath = dst;
+	}
+
 	/// <summary>Steps frames until the Lua global is set (fails after 120).</summary>
 	protected static object Until(string global)
 	{
