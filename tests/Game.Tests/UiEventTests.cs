@@ -55,6 +55,8 @@ end");
 		Until("pad");
 		Frames(1);
 		GameObject btn = Go("pad/Btn"), other = Go("pad/Other");
+		Input.mousePosition = new Vector3(640, 360, 0);
+		Frames(1);
 		Input.SetMouseButton(0, true, new Vector3(640, 360, 0));
 		Frames(1);
 		Input.SetMouseButton(0, false, new Vector3(640, 360, 0));
@@ -74,7 +76,7 @@ end");
 		var ev = (LuaTable)LuaTest.Get("ev");
 		var seen = new System.Collections.Generic.List<string>();
 		for (int i = 1; ev[i] != null; i++) seen.Add((string)ev[i]);
-		Assert.Equal(new[] { "press:Btn,true", "select:Btn,true", "hover:Btn,true", "press:Btn,false", "click:Btn",
+		Assert.Equal(new[] { "hover:Btn,true", "press:Btn,true", "select:Btn,true", "press:Btn,false", "click:Btn",
 			"dbl:Btn", "scroll:Btn,0.5", "dragstart:Btn", "drag:Btn,3.0,-4.0", "over:Btn", "out:Btn", "end:Btn", "drop:Btn,Other",
 			"key:Btn,13", "tip:Btn,true", "value:Bar,0.5", "text:Input,ab" }, seen);
 		Assert.Empty(Errors);
