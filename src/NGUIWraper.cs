@@ -1847,7 +1847,7 @@ public class NGUIWraper
         RT3DModelShow model = go.GetComponent<RT3DModelShow>();
         if (model!=null)
         {
-            ReleaseModel();
+            model.ReleaseModel();
         }
        
     }
