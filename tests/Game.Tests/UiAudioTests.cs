@@ -60,4 +60,30 @@ end");
 		Assert.NotNull(root.transform.parent.GetComponent<Camera>());
 		Assert.Empty(Errors);
 	}
+
+	// A sound released while its bundle still loads goes to the pool once loaded, unplayed; more than eight sounds with several copies refuse a new one.
+	[Fact]
+	public void ReleaseWhileLoadingAndTheParallelLimit()
+	{
+		Sounds();
+		Boot(@"function main()
+  AudioMgr.Initialize()
+  local h = AudioMgr.Create('hit')
+  h:PlayInPos()
+  h:Release()
+  for i = 1, 9 do first = AudioMgr.Create('s' .. i) AudioMgr.Create('s' .. i) end
+  refused = AudioMgr.Create('s10') == nil
+  NGUIWraper.Load('menu', function(w) menu = w end)
+end");
+		Until("menu");
+		Frames(3);
+		Assert.Equal(true, LuaTest.Get("refused"));
+		Assert.Empty(Playing("hit"));
+		var root = GameObject.Find("_AudioMgr").transform;
+		int count = root.childCount;
+		LuaTest.Run("AudioMgr.RemoveAudio(first.name) taken = AudioMgr.Create('s10') ~= nil");
+		Assert.Equal(true, LuaTest.Get("taken"));
+		Assert.Equal(count, root.childCount);
+		Assert.Empty(Errors);
+	}
 }

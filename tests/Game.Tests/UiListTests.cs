@@ -105,4 +105,34 @@ end");
 		Assert.Equal(new[] { 0.4f, 0.4f, 1f }, Enumerable.Range(0, 3).Select(i => cards.GetChild(i).localScale.x));
 		Assert.Equal(100, cards.GetChild(2).GetComponent<UIPanel>().depth);
 	}
+
+	// The last item of a list is hidden, not destroyed, so that it stays the template; the wrap range limits the items and the navigation.
+	[Fact]
+	public void ItemTemplateSurvivesAndWrapRangeLimitsTheList()
+	{
+		Bundle("ngui", "ngui_root", Root);
+		Bundle("ngui", "lists", Lists);
+		Boot(@"function main()
+  NGUIWraper.Load('lists', function(w) lists = w grid = w:Find('Grid') grid:SetHideInactive(true) end)
+end");
+		Until("lists");
+		Frames(1);
+		var grid = Go("lists/View/Grid").transform;
+		LuaTest.Run("grid:RemoveItem('Item', 0)");
+		Assert.Equal(1, grid.childCount);
+		Assert.False(grid.GetChild(0).gameObject.activeSelf);
+		LuaTest.Run("grid:AddItem('Item', 2) grid:RemoveItem('Other', 1)");
+		Assert.Equal(3, grid.childCount);
+		Assert.True(grid.GetChild(2).gameObject.activeSelf);
+		LuaTest.Run("grid:RemoveItem('Item', 1)");
+		Assert.Equal(2, grid.childCount);
+		LuaTest.Run("grid:ClearItem()");
+		Assert.Equal(1, grid.childCount);
+		Assert.False(grid.GetChild(0).gameObject.activeSelf);
+
+		LuaTest.Run("rows = lists:Find('Rows') rows:SetWraperRange(-2, 0) rows:UpdateWraperList() rows:UIWrapContentToIndex(5)");
+		var rows = Go("lists/Wrap/Rows").transform;
+		Assert.Equal(new[] { true, true, false, false }, Enumerable.Range(0, 4).Select(i => rows.GetChild(i).gameObject.activeSelf));
+		Assert.Equal(50f, Go("lists/Wrap").transform.localPosition.y, 1);
+	}
 }

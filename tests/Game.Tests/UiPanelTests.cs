@@ -78,4 +78,35 @@ end");
 		Assert.True(bag == null);
 		Assert.False(NGUIManager.IsPanelExist("bag"));
 	}
+
+	[Fact]
+	public void ReleaseTellsPanelsFromOtherObjectsAndTheRoot()
+	{
+		Bundle("ngui", "ngui_root", Root);
+		Bundle("ngui", "blur", Blur);
+		Bundle("ngui", "pop", Pop);
+		Boot(@"function main()
+  NGUIWraper.Load('blur', function(w) blur = w end)
+  NGUIWraper.Load('pop', function(w) pop = w end)
+end");
+		Until("blur"); Until("pop");
+		var cam = Go("blur").GetComponent<Camera>();
+		LuaTest.Run("blur:Show() blur:Release()");
+		Assert.False(cam.enabled);
+		Assert.False(NGUIManager.IsPanelExist("blur"));
+		LuaTest.Run("pop:Find('Body'):Release()");
+		Frames(1);
+		Assert.Null(Go("pop/Body"));
+		Assert.NotNull(Go("pop"));
+		Assert.True(NGUIManager.IsPanelExist("pop"));
+
+		var oldRoot = Go("ngui_root");
+		LuaTest.Run("NGUIWraper.GetRootUI():Release()");
+		Assert.True(NGUIManager.RootUI == null);
+		LuaTest.Run("NGUIWraper.Load('pop', function(w) again = w end)");
+		Until("again");
+		Frames(1);
+		Assert.True(oldRoot == null);
+		Assert.Same(NGUIManager.RootUI.transform, Go("pop").transform.parent);
+	}
 }
