@@ -44,6 +44,7 @@ fx layer=UI
     done = 0
     box:RegTweenFinishCallBack(function() done = done + 1 end, 0)
     box:TriggerTween(true, 0)
+    w:Find('Hp'):TriggerTween(true)
     box:TriggerTweenGroup(true, 1)
     box:SetTweenRotationTo(0, 0, 45)
     box:TriggerTween(true, 2)
@@ -76,8 +77,11 @@ end");
 		Assert.Equal(Go("fx/P2").transform.position, Go("fx/Path").transform.position);
 		Assert.Equal("run_2", Go("fx/Run").GetComponent<UISprite>().spriteName);
 
-		LuaTest.Run("box:PlayUITween(1) box:SetTweenPosFrom() fx:Find('Run'):StopFrameAnim()");
+		LuaTest.Run("box:PlayUITween(1) box:SetTweenPosFrom() fx:Find('Run'):StopFrameAnim() fx:Find('Num'):TweenPosition(0, 0, 0, 0, 30, 0, 0.1, 0)");
+		LuaTest.Run("local hp = fx:Find('Hp') hp:SetAnimProgress(1, 0.2) hp:StopAnimProgress()");
 		Frames(10);
+		Assert.Equal(new Vector3(0, 30, 0), Go("fx/Num").transform.localPosition);
+		Assert.Equal(0.5f, Go("fx/Hp").GetComponent<UIProgressBar>().value, 3);
 		Assert.Equal(Vector3.one, box.transform.localScale);
 		Assert.Equal(Vector3.zero, box.transform.localPosition);
 		Assert.Equal("run_2", Go("fx/Run").GetComponent<UISprite>().spriteName);

@@ -50,6 +50,9 @@ form layer=UI
     +UISlider mFG=@form/Slider
   Item
     +UIWidget
+  Link layer=UI pos=0,-200,0
+    +UILabel mWidth=200 mHeight=20 text=""[url=shop]Buy[/url] now""
+    +BoxCollider size=200,20,0
 ";
 
 	[Fact]
@@ -107,11 +110,20 @@ function main()
     r.path = NGUIWraper.GetHierPath(copy)
     r.all = #w:FindAll('Text')
     r.screen = NGUIWraper.GetScreenSize()
+    local link = w:Find('Link')
+    link:RegOnClick(function(x) r.url = x:GetClickURL() end)
     result = r
   end)
 end");
 		var r = (LuaTable)Until("result");
 		Frames(5);
+		Input.mousePosition = new Vector3(544, 160, 0);
+		Frames(1);
+		Input.SetMouseButton(0, true, Input.mousePosition);
+		Frames(1);
+		Input.SetMouseButton(0, false, Input.mousePosition);
+		Frames(1);
+		Assert.Equal("shop", r["url"]);
 		LuaTest.Run("f:Find('B'):SetToggleState(true) result.active = f:GetActiveToggleItem(3):GetName()");
 		Assert.Equal("Alice", r["text"]);
 		var name = Go("form/Name").GetComponent<UILabel>();

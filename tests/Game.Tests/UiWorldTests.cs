@@ -56,6 +56,7 @@ hud:Find('Hp'):BindActor(hero)
 local name = hud:Find('Name')
 name:BindActor(hero, 3)
 name:SetBindActorHeight(2)
+name:ReFreshBindPos()
 hud:Find('Head'):BindActor(hero, 'head')
 hud:Find('Tag'):BindUI(hud:Find('Hp'))
 r = {}
