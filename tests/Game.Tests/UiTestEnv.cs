@@ -37,10 +37,11 @@ ngui_root layer=UI
 
 	static readonly string[] Dirs = { "ngui", "actor", "effect", "audio", "scenes" };
 
-	/// <summary>A bundle `assetbundles/dir/name.and`: the prefab named name first, then any other entries; deps names bundles of the folder it depends on.</summary>
+	/// <summary>A bundle `assetbundles/dir/name.and`: the prefab named name first (unless null), then any other entries; deps names bundles of the folder it depends on.</summary>
 	protected void Bundle(string dir, string name, string prefab, string deps = "", params (string name, string text)[] extra)
 	{
-		var entries = new List<(string, string)> { (name + ".prefab", prefab) };
+		var entries = new List<(string, string)>();
+		if (prefab != null) entries.Add((name + ".prefab", prefab));
 		entries.AddRange(extra);
 		Zip("assetbundles/" + dir + "/" + name + ".and", entries.ToArray());
 		if (!this.deps.ContainsKey(dir)) this.deps[dir] = new List<string>();

@@ -27,6 +27,8 @@ form layer=UI
     +UISprite mWidth=10 mHeight=10
   Photo
     +UITexture
+  Card
+    +UITexture
   Input
     +UIInput
     Text
@@ -64,6 +66,7 @@ form layer=UI
 		Bundle("ngui", "ngui_root", Root);
 		Bundle("ngui", "form", Form);
 		Bundle("ngui", "icons", "icons\n  +UIAtlas sprites=fl_001:40x30,fl_002");
+		Bundle("ngui", "card", null, "", ("card.asset", "type: Material\nshaderName: Unlit/Transparent"));
 		Boot(@"
 function getUILangString(id) if id == 'hello' then return 'Hello' end end
 function main()
@@ -81,6 +84,7 @@ function main()
     w:Find('Bubble'):SetBubble('Once upon', 10)
     w:Find('Icon'):SetAtlasSprite('icons:fl_001', 'form')
     w:Find('Photo'):SetUITextureFromSA('photo.png')
+    w:Find('Card'):SetUITexture('card', 'form')
     local input = w:Find('Input')
     input:SetInputText('pw')
     r.input = input:GetInputText()
@@ -116,7 +120,7 @@ function main()
   end)
 end");
 		var r = (LuaTable)Until("result");
-		Frames(5);
+		Frames(10);
 		Input.mousePosition = new Vector3(544, 160, 0);
 		Frames(1);
 		Input.SetMouseButton(0, true, Input.mousePosition);
@@ -138,6 +142,7 @@ end");
 		Assert.Equal("fl_001", icon.spriteName);
 		var photo = Go("form/Photo").GetComponent<UITexture>();
 		Assert.Equal(6, photo.width);
+		Assert.Equal("card", Go("form/Card").GetComponent<UITexture>().material.name);
 		Assert.Equal("pw", r["input"]);
 		Assert.False(Go("form/Btn").GetComponent<UIButton>().isEnabled);
 		Assert.Equal("B", r["active"]);
