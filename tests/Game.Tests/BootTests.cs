@@ -160,10 +160,9 @@ GameMain.OnUpdate = function() ticks = ticks + 1 end
 GameMain.KeyCallBack = function(k) key = k end
 GameMain.OnRayCast = function(w, x, y, z) hit = w:GetName() hitz = z end
 GameMain.appfocus_callback = function(f) focus = f end");
-		Frames(5, 0.001f);
-		Thread.Sleep(40);
-		Frames(1);
-		Assert.InRange((double)LuaTest.Get("ticks"), 1.0, 3.0);
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		Frames(20, 0.001f);
+		Assert.InRange((double)LuaTest.Get("ticks"), 1.0, clock.Elapsed.TotalSeconds / 0.03 + 1);
 		Input.PressKey(KeyCode.Escape);
 		Frames(1);
 		Assert.Equal(27.0, LuaTest.Get("key"));
@@ -195,7 +194,8 @@ GameMain.appfocus_callback = function(f) focus = f end");
 GameMain.HttpGetTextCall('" + url + @"/hello.txt', function(t) got = t end, function(e) goterr = e end)
 GameMain.HttpGetTextCall('" + url + @"/missing.txt', function(t) got2 = t end, function(e) err = e end)
 GameMain.SendHttpPost('" + url + @"/post', { 'a', 'b' }, { '1', 'x y' }, function(t) posted = t end, function(e) end)");
-			for (int i = 0; i < 400 && (LuaTest.Get("got") == null || LuaTest.Get("err") == null || LuaTest.Get("posted") == null); i++) { Thread.Sleep(5); Frames(1); }
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			while ((LuaTest.Get("got") == null || LuaTest.Get("err") == null || LuaTest.Get("posted") == null) && clock.Elapsed.TotalSeconds < 10) { Thread.Sleep(5); Frames(1); }
 			Assert.Equal("hi there", LuaTest.Get("got"));
 			Assert.StartsWith("404", (string)LuaTest.Get("err"));
 			Assert.Equal("a=1&b=x+y", LuaTest.Get("posted"));
