@@ -151,7 +151,13 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode k) { return s_KeysDown.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return s_KeysUp.Contains(k); }
 		public static bool anyKeyDown { get { return s_KeysDown.Count > 0 || s_Down.Count > 0; } }
-		public static float GetAxis(string name) { return s_Axes.TryGetValue(name, out var v) ? v : 0f; }
+		static Vector3 s_LastMouse, s_MouseDelta;
+		// "Mouse X"/"Mouse Y" follow the pointer's movement since the last frame (0.1 a pixel) unless a value was injected.
+		public static float GetAxis(string name)
+		{
+			if (s_Axes.TryGetValue(name, out var v)) return v;
+			return name == "Mouse X" ? s_MouseDelta.x * 0.1f : name == "Mouse Y" ? s_MouseDelta.y * 0.1f : 0f;
+		}
 
 		/// <summary>Stand-in only: presses or releases a mouse button at a screen point for the next frame.</summary>
 		public static void SetMouseButton(int button, bool pressed, Vector3 position)
@@ -168,7 +174,12 @@ namespace UnityEngine
 		/// <summary>Stand-in only: an axis value such as "Mouse ScrollWheel".</summary>
 		public static void SetAxis(string name, float value) { s_Axes[name] = value; }
 
-		internal static void BeginFrame() { s_Pending = false; }
+		internal static void Reset()
+		{
+			s_Buttons.Clear(); s_Down.Clear(); s_Up.Clear(); s_Keys.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear(); s_Touches.Clear(); s_Axes.Clear();
+			mousePosition = acceleration = s_LastMouse = s_MouseDelta = Vector3.zero;
+		}
+		internal static void BeginFrame() { s_Pending = false; s_MouseDelta = mousePosition - s_LastMouse; s_LastMouse = mousePosition; }
 		internal static void EndFrame()
 		{
 			if (s_Pending) return;

@@ -182,6 +182,7 @@ namespace UnityEngine
 			foreach (var b in s_Behaviours.ToArray())
 				if (b.isActiveAndEnabled && s_Started.Add(b)) Message(b, "Start");
 			Input.BeginFrame();
+			SendMouseEvents();
 			foreach (var b in s_Behaviours.ToArray())
 				if (b.isActiveAndEnabled && s_Started.Contains(b)) Message(b, "Update");
 			RunInvokes();
@@ -196,6 +197,31 @@ namespace UnityEngine
 				if (d.Value <= Time.time) { s_Destroy.Remove(d); Object.DestroyImmediate(d.Key); }
 			Input.EndFrame();
 			Time.EndFrame();
+		}
+
+		static GameObject s_MouseTarget;
+		// OnMouseDown/OnMouseDrag/OnMouseUp for the collider under the pointer, seen from the main camera (boxes, and 2D boxes in their object's plane).
+		static void SendMouseEvents()
+		{
+			if (Input.GetMouseButtonDown(0))
+			{
+				s_MouseTarget = null;
+				Camera cam = Camera.main;
+				if (cam == null) return;
+				Ray ray = cam.ScreenPointToRay(Input.mousePosition);
+				float best = float.MaxValue;
+				if (Physics.Raycast(ray, out RaycastHit hit)) { s_MouseTarget = hit.collider.gameObject; best = hit.distance; }
+				foreach (var box in Object.FindObjectsOfType<BoxCollider2D>())
+				{
+					Transform t = box.transform;
+					if (!new Plane(t.forward, t.position).Raycast(ray, out float enter) || enter >= best) continue;
+					Vector3 local = t.InverseTransformPoint(ray.GetPoint(enter));
+					if (Math.Abs(local.x) <= box.size.x / 2 && Math.Abs(local.y) <= box.size.y / 2) { s_MouseTarget = box.gameObject; best = enter; }
+				}
+				if (s_MouseTarget != null) s_MouseTarget.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			}
+			else if (Input.GetMouseButton(0) && s_MouseTarget != null) s_MouseTarget.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
+			if (Input.GetMouseButtonUp(0) && s_MouseTarget != null) { s_MouseTarget.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver); s_MouseTarget = null; }
 		}
 
 		static void RunInvokes()
@@ -244,6 +270,8 @@ namespace UnityEngine
 			AssetBundle.UnloadAll();
 			lock (s_Later) s_Later.Clear();
 			Time.Reset();
+			Input.Reset();
+			s_MouseTarget = null;
 			Application.ResetQuit();
 		}
 	}

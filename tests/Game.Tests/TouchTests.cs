@@ -78,8 +78,16 @@ public class TouchTests : WorldEnv
 		float y = go.transform.eulerAngles.y;
 		Assert.Equal(9f, y, 2);
 		go.GetComponent<RotateY>().enabled = false;
-		Input.SetAxis("Mouse X", 1);
-		go.SendMessage("OnMouseDrag");
+		var eye = new GameObject("eye") { tag = "MainCamera" };
+		eye.AddComponent<Camera>();
+		eye.transform.position = new Vector3(0, 0, -10);
+		go.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
+		Input.SetMouseButton(0, true, new Vector3(640, 360, 0));
+		Frames(1);
+		Input.mousePosition = new Vector3(650, 360, 0); // 10 pixels: "Mouse X" 1
+		Frames(1);
+		Input.SetMouseButton(0, false, new Vector3(650, 360, 0));
+		Frames(1);
 		Assert.Equal(y - 30 + 360, go.transform.eulerAngles.y, 2);
 		UICamera.Notify(go, "OnDrag", new Vector2(20, 0));
 		Assert.Equal(y - 40 + 360, go.transform.eulerAngles.y, 2);

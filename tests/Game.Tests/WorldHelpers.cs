@@ -116,10 +116,6 @@ public abstract class WorldEnv : TestEnv
 
 	public override void Dispose()
 	{
-		Input.SetTouches();
-		Input.SetMouseButton(0, false, Vector3.zero);
-		Input.acceleration = Vector3.zero;
-		Input.SetAxis("Mouse X", 0);
 		if (oldSuffix != null) GameMain.res_suffix = oldSuffix;
 		base.Dispose();
 	}
