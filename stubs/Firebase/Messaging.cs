@@ -32,7 +32,6 @@ namespace Firebase.Messaging
 	{
 #pragma warning disable CS0067
 		public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
-		public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
 #pragma warning restore CS0067
 	}
 }

@@ -11,7 +11,6 @@ public class EventDelegate
 	public bool oneShot;
 
 	public EventDelegate(Callback call) { mCallback = call; }
-	public bool isValid { get { return mCallback != null; } }
 	public bool Execute()
 	{
 		if (mCallback == null) return false;
@@ -225,7 +224,6 @@ public class UIPanel : UIRect
 	public RenderQueue renderQueue = RenderQueue.Automatic;
 	public int startingRenderQueue = 3000;
 	public int sortingOrder;
-	public bool widgetsAreStatic;
 	[SerializeField] float mAlpha = 1f;
 	[SerializeField] int mDepth;
 	[SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
@@ -237,7 +235,6 @@ public class UIPanel : UIRect
 	public override float finalAlpha { get { var p = parentRect; return mAlpha * (p != null ? p.finalAlpha : 1f); } }
 	public int depth { get { return mDepth; } set { if (mDepth != value) { mDepth = value; s_Dirty = true; } } }
 	public UIDrawCall.Clipping clipping { get { return mClipping; } set { mClipping = value; } }
-	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
 	public Vector2 clipOffset
 	{
 		get { return mClipOffset; }

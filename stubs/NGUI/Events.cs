@@ -436,7 +436,6 @@ public class UIProgressBar : MonoBehaviour
 	[SerializeField] protected float mValue = 1f;
 	[SerializeField] protected FillDirection mFill = FillDirection.LeftToRight;
 
-	public UIWidget foregroundWidget { get { return mFG; } set { mFG = value; ForceUpdate(); } }
 	public FillDirection fillDirection { get { return mFill; } set { mFill = value; ForceUpdate(); } }
 	public float value
 	{
@@ -497,7 +496,6 @@ public class UISlider : UIProgressBar
 
 public class UIScrollBar : UISlider
 {
-	public float barSize = 1f;
 }
 
 public class UIPopupList : MonoBehaviour

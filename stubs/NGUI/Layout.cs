@@ -214,10 +214,6 @@ public class UIScrollView : MonoBehaviour
 		Vector2 co = panel.clipOffset;
 		panel.clipOffset = new Vector2(co.x - relative.x, co.y - relative.y);
 	}
-	public void MoveAbsolute(Vector3 absolute)
-	{
-		MoveRelative(transform.InverseTransformPoint(absolute) - transform.InverseTransformPoint(Vector3.zero));
-	}
 
 	public void Press(bool pressed)
 	{

@@ -29,7 +29,6 @@ public abstract class UITweener : MonoBehaviour
 			return mAmountPerDelta;
 		}
 	}
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
 
 	protected virtual void Start() { Update(); }
 	protected virtual void Update()
@@ -68,12 +67,6 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
-	public void Toggle()
-	{
-		mAmountPerDelta = mFactor > 0f ? -amountPerDelta : Mathf.Abs(amountPerDelta);
-		enabled = true;
-	}
 	public void ResetToBeginning()
 	{
 		mStarted = false;

@@ -244,8 +244,6 @@ public class UILabel : UIWidget
 
 	public string text { get { return mText; } set { value = value ?? ""; if (mText == value) return; mText = value; ProcessText(); } }
 	public int fontSize { get { return mFontSize; } set { mFontSize = Math.Max(value, 1); ProcessText(); } }
-	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; ProcessText(); } }
-	public int maxLineCount { get { return mMaxLineCount; } set { mMaxLineCount = value; ProcessText(); } }
 	public int spacingX { get { return mSpacingX; } set { mSpacingX = value; ProcessText(); } }
 	public int spacingY { get { return mSpacingY; } set { mSpacingY = value; ProcessText(); } }
 	public bool supportEncoding { get { return mEncoding; } set { mEncoding = value; ProcessText(); } }

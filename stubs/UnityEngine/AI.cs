@@ -19,17 +19,6 @@ namespace UnityEngine.AI
 		public bool hit { get; set; }
 	}
 
-	public static class NavMesh
-	{
-		public const int AllAreas = -1;
-		/// <summary>Every point is on the mesh: the answer is the point itself.</summary>
-		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-		{
-			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, hit = true };
-			return true;
-		}
-	}
-
 	public sealed class NavMeshAgent : Behaviour
 	{
 		[SerializeField] float m_Speed = 3.5f, m_AngularSpeed = 120f, m_Acceleration = 8f, m_StoppingDistance, m_Radius = 0.5f, m_Height = 2f;
@@ -45,10 +34,7 @@ namespace UnityEngine.AI
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
 		public int avoidancePriority { get { return m_AvoidancePriority; } set { m_AvoidancePriority = value; } }
-		public bool updateRotation { get { return m_UpdateRotation; } set { m_UpdateRotation = value; } }
 		public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; } }
-		public bool hasPath { get { return m_HasPath; } }
-		public bool pathPending { get { return false; } }
 		public Vector3 destination { get { return m_HasPath ? m_Destination : transform.position; } set { SetDestination(value); } }
 		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 		public Vector3 velocity { get { return Moving ? (m_Destination - transform.position).normalized * m_Speed : Vector3.zero; } }
@@ -62,13 +48,6 @@ namespace UnityEngine.AI
 		}
 		public void Stop() { m_Stopped = true; }
 		public void Resume() { m_Stopped = false; }
-		public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_HasPath = false; return true; }
-		public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
-		{
-			path.m_Corners = new[] { transform.position, targetPosition };
-			path.status = NavMeshPathStatus.PathComplete;
-			return true;
-		}
 		/// <summary>Nothing blocks the line: the trace reaches the target.</summary>
 		public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
 		{

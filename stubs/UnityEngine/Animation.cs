@@ -134,8 +134,6 @@ namespace UnityEngine
 		internal float m_Time, m_Length, m_Speed;
 		internal bool m_Loop;
 		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Full || h == m_Short; }
-		public int fullPathHash { get { return m_Full; } }
-		public int shortNameHash { get { return m_Short; } }
 		public float normalizedTime { get { return m_Length > 0 ? m_Time / m_Length : 0f; } }
 		public float length { get { return m_Length; } }
 		public float speed { get { return m_Speed; } }
@@ -218,21 +216,10 @@ namespace UnityEngine
 		// Transitions are instant here: the state changes at once.
 		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { GoTo(StringToHash(stateName), normalizedTimeOffset); }
 		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) { GoTo(stateHashName, normalizedTimeOffset); }
-		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
-		{
-			var s = m_Controller?.Find(StringToHash(stateName));
-			GoTo(StringToHash(stateName), s != null && s.clip.length > 0 ? fixedTimeOffset / s.clip.length : 0f);
-		}
 
 		public void SetFloat(string name, float value) { m_Params[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { m_Params[id] = value; }
 		public float GetFloat(string name) { return m_Params.TryGetValue(StringToHash(name), out var v) && v is float f ? f : 0f; }
-		public void SetBool(string name, bool value) { m_Params[StringToHash(name)] = value; }
-		public bool GetBool(string name) { return m_Params.TryGetValue(StringToHash(name), out var v) && v is bool b && b; }
-		public void SetInteger(string name, int value) { m_Params[StringToHash(name)] = value; }
-		public int GetInteger(string name) { return m_Params.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0; }
-		public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; }
-		public void ResetTrigger(string name) { m_Params.Remove(StringToHash(name)); }
 
 		// Back to the default state with the parameters cleared.
 		public void Rebind() { m_Params.Clear(); m_State = null; m_Time = 0; Ensure(); }

@@ -68,7 +68,6 @@ namespace UnityEngine
 		public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : Open(binary, null); }
 		// The bundle is read at once and handed over on a later frame.
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return Later(new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }); }
-		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return Later(new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }); }
 		static T Later<T>(T op) where T : AsyncOperation
 		{
 			op.progress = 0.5f;
@@ -76,9 +75,6 @@ namespace UnityEngine
 			return op;
 		}
 
-		public bool isStreamedSceneAssetBundle { get { return m_Scenes.Count > 0; } }
-		public string[] GetAllScenePaths() { return m_Scenes.Select(s => "Assets/Scenes/" + s + ".unity").ToArray(); }
-		public string[] GetAllAssetNames() { return m_Entries.Select(e => e.path.ToLowerInvariant()).ToArray(); }
 
 		// An asset is named by its entry path, its file name, or its name alone, in any case; the first such entry of the asked type answers.
 		Object Find(string name, Type type)
@@ -181,21 +177,7 @@ namespace UnityEngine
 				m_Deps[line.Substring(0, c).Trim()] = line.Substring(c + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
 			}
 		}
-		public string[] GetAllAssetBundles() { return m_Deps.Keys.ToArray(); }
 		public string[] GetDirectDependencies(string assetBundleName) { return m_Deps.TryGetValue(assetBundleName, out var d) ? (string[])d.Clone() : new string[0]; }
-		public string[] GetAllDependencies(string assetBundleName)
-		{
-			var all = new List<string>();
-			var todo = new Queue<string>(GetDirectDependencies(assetBundleName));
-			while (todo.Count > 0)
-			{
-				string d = todo.Dequeue();
-				if (d == assetBundleName || all.Contains(d)) continue;
-				all.Add(d);
-				foreach (var n in GetDirectDependencies(d)) todo.Enqueue(n);
-			}
-			return all.ToArray();
-		}
 	}
 
 	public static class Caching

@@ -46,7 +46,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path), isDone = true }; }
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			string dir = Path.Combine(Root, path);

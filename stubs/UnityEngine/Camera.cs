@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main { get { return s_Enabled.Find(c => c.CompareTag("MainCamera")); } }
-		public static Camera[] allCameras { get { return s_Enabled.ToArray(); } }
 
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public float nearClipPlane { get { return m_Near; } set { m_Near = value; } }
@@ -130,7 +129,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{

@@ -14,12 +14,9 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		internal static void BeginFrame(float dt)
 		{
 			unscaledDeltaTime = dt; unscaledTime += dt;
@@ -43,13 +40,11 @@ namespace UnityEngine
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -72,16 +67,12 @@ namespace UnityEngine
 		static string s_Persistent = Setting("GAME_PERSISTENT_PATH", "PersistentData");
 		public static string streamingAssetsPath { get { return s_Streaming ?? dataPath + "/StreamingAssets"; } set { s_Streaming = value; } }
 		static string s_Streaming = Environment.GetEnvironmentVariable("GAME_STREAMING_PATH");
-		public static string temporaryCachePath { get { return persistentDataPath + "/Cache"; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static string identifier { get; set; } = "com.example.client";
 		public static string productName { get; set; } = "client";
 		public static string version { get; set; } = "1.0";
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		/// <summary>Stand-in only: the reachability the client sees (reachable by default).</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		/// <summary>Stand-in only: set once Quit() was called.</summary>
@@ -98,7 +89,6 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get { return 160; } }
 		public static int sleepTimeout { get; set; }
 		public static bool fullScreen { get; set; }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
@@ -112,7 +102,6 @@ namespace UnityEngine
 		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, A = 97, Menu = 319, Mouse0 = 323, Mouse1 = 324 }
@@ -125,7 +114,6 @@ namespace UnityEngine
 		public Vector3 rotationRate { get; set; }
 		public Vector3 rotationRateUnbiased { get; set; }
 		public Vector3 userAcceleration { get; set; }
-		public Quaternion attitude { get; set; } = Quaternion.identity;
 	}
 
 	// Input as the player sees it; the Set*/Press* members are stand-in-only injection for the host and tests.
@@ -139,8 +127,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
 		public static Gyroscope gyro { get; } = new Gyroscope();
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
 		public static int touchCount { get { return s_Touches.Count; } }
 		public static Touch[] touches { get { return s_Touches.ToArray(); } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
@@ -150,7 +136,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode k) { return s_Keys.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return s_KeysDown.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return s_KeysUp.Contains(k); }
-		public static bool anyKeyDown { get { return s_KeysDown.Count > 0 || s_Down.Count > 0; } }
 		static Vector3 s_LastMouse, s_MouseDelta;
 		// "Mouse X"/"Mouse Y" follow the pointer's movement since the last frame (0.1 a pixel) unless a value was injected.
 		public static float GetAxis(string name)
@@ -172,7 +157,6 @@ namespace UnityEngine
 		/// <summary>Stand-in only: the touches of the next frame (empty: no finger).</summary>
 		public static void SetTouches(params Touch[] touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
 		/// <summary>Stand-in only: an axis value such as "Mouse ScrollWheel".</summary>
-		public static void SetAxis(string name, float value) { s_Axes[name] = value; }
 
 		internal static void Reset()
 		{
@@ -189,17 +173,11 @@ namespace UnityEngine
 		}
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 	public static class SystemInfo
 	{
 		public static string deviceUniqueIdentifier { get { return Environment.MachineName.GetHashCode().ToString("x8") + "-standin"; } }
 		public static string deviceModel { get { return "StandIn Device"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
-		public static int graphicsMemorySize { get { return 1024; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
-		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
 	}
 
 	public struct LayerMask
@@ -240,7 +218,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{

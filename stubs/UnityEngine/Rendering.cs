@@ -66,7 +66,6 @@ namespace UnityEngine
 	{
 		[SerializeField] bool m_Enabled = true, m_IsTrigger;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 	}
 	public class BoxCollider : Collider
 	{
@@ -84,7 +83,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
 		static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
 		public static int globalMaximumLOD { get; set; } = int.MaxValue;
-		public int maximumLOD { get; set; } = int.MaxValue;
 
 		/// <summary>Every shader name is found: one shared Shader object a name.</summary>
 		public static Shader Find(string name)
@@ -94,10 +92,6 @@ namespace UnityEngine
 				if (!s_Shaders.TryGetValue(name, out var s)) s_Shaders[name] = s = new Shader { name = name };
 				return s;
 			}
-		}
-		public static int PropertyToID(string name)
-		{
-			lock (s_Ids) { if (!s_Ids.TryGetValue(name, out var id)) s_Ids[name] = id = s_Ids.Count + 1; return id; }
 		}
 	}
 
@@ -160,8 +154,6 @@ namespace UnityEngine
 		public Color GetColor(string name) { Vector4 v = GetVector(name); return new Color(v.x, v.y, v.z, v.w); }
 		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
 		public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out var t) ? t : null; }
-		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
 	}
 
 	public enum LightType { Spot, Directional, Point, Area }
@@ -172,7 +164,6 @@ namespace UnityEngine
 		[SerializeField] float m_Intensity = 1f;
 		public LightType type { get { return m_Type; } set { m_Type = value; } }
 		public Color color { get { return m_Color; } set { m_Color = value; } }
-		public float intensity { get { return m_Intensity; } set { m_Intensity = value; } }
 	}
 
 	public static class RenderSettings

@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
-	public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
 
 	public struct Scene
 	{
@@ -16,10 +15,8 @@ namespace UnityEngine.SceneManagement
 		public string name { get { return m_Name; } }
 		public int handle { get { return m_Handle; } }
 		public string path { get { return "Assets/Scenes/" + m_Name + ".unity"; } }
-		public int buildIndex { get { return -1; } }
 		public bool isLoaded { get { int h = m_Handle; return SceneManager.s_Loaded.Any(s => s.m_Handle == h); } }
 		public bool IsValid() { return m_Handle != 0; }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
 		public GameObject[] GetRootGameObjects()
 		{
 			int h = m_Handle;
@@ -46,7 +43,6 @@ namespace UnityEngine.SceneManagement
 		public static event Action<Scene, Scene> activeSceneChanged;
 
 		public static int sceneCount { get { return s_Loaded.Count; } }
-		public static Scene GetSceneAt(int i) { return s_Loaded[i]; }
 		public static Scene GetActiveScene() { return SceneAt(s_Active); }
 		public static Scene GetSceneByName(string name) { return s_Loaded.FirstOrDefault(s => s.m_Name == name); }
 		public static bool SetActiveScene(Scene scene)
@@ -106,11 +102,5 @@ namespace UnityEngine.SceneManagement
 		static bool NotLast(Scene s) { if (s_Loaded.Count > 1) return true; Debug.LogError("Unloading the last loaded scene " + s.path + " is not supported."); return false; }
 		public static bool UnloadScene(string name) { var s = GetSceneByName(name); if (!s.IsValid() || !NotLast(s)) return false; Unload(s); return true; }
 		public static bool UnloadScene(Scene s) { if (!s.isLoaded || !NotLast(s)) return false; Unload(s); return true; }
-		public static AsyncOperation UnloadSceneAsync(string name)
-		{
-			var op = new AsyncOperation();
-			PlayerLoop.AfterFrames(1, () => { UnloadScene(name); op.isDone = true; });
-			return op;
-		}
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 		public FilterMode filterMode { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; }
 		// The pixels, bottom row first, or null where nothing holds any.
 		internal virtual Color[] pixelData { get { return null; } }
 		internal Color Sample(float u, float v)

@@ -89,11 +89,8 @@ namespace UnityEngine.UI
 		[SerializeField] RectTransform m_FillRect;
 		SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
 		public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
 		public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; } }
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public float value
 		{
 			get { return m_Value; }
@@ -119,7 +116,6 @@ namespace UnityEngine.EventSystems
 	{
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
 	}
 
 	public struct RaycastResult

@@ -77,7 +77,6 @@ namespace UnityEngine
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public Texture2D texture
 		{
 			get
