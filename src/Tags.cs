@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 [SLua.CustomLuaClass]
 public static class Tags {
-	public static string UNTAGGED = "Untagged";
 	public static string MAIN_CAMERA = "MainCamera";
 	public static string AUDIO = "Audio";
 	public static string MONSTER = "Monster";

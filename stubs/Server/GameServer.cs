@@ -2,46 +2,29 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace StandInServer
 {
 	// Frames both ways: [int32 big-endian N][N bytes], the body AES-ECB/PKCS7 with the ASCII key, the plain text JSON.
-	public sealed class GameServer : IDisposable
+	public sealed class GameServer : LoopbackServer
 	{
-		readonly TcpListener m_Listener;
 		readonly byte[] m_Key;
 		readonly List<TcpClient> m_Clients = new List<TcpClient>();
-		public int Port { get; }
 		public event Action<string> Received;
 
-		public GameServer(int port, string key)
+		public GameServer(int port, string key) : base(port)
 		{
 			m_Key = Encoding.ASCII.GetBytes(key);
-			m_Listener = new TcpListener(IPAddress.Loopback, port);
-			m_Listener.Start();
-			Port = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
 			Task.Run(AcceptLoop);
 		}
 
-		async Task AcceptLoop()
+		protected override void Serve(TcpClient client)
 		{
-			while (true)
-			{
-				TcpClient client;
-				try { client = await m_Listener.AcceptTcpClientAsync(); } catch (Exception) { return; }
-				lock (m_Clients) m_Clients.Add(client);
-				_ = Task.Run(() => Serve(client));
-			}
-		}
-
-		void Serve(TcpClient client)
-		{
+			lock (m_Clients) m_Clients.Add(client);
 			try
 			{
 				using (var aes = Aes.Create())
@@ -65,13 +48,6 @@ namespace StandInServer
 			client.Close();
 		}
 
-		static bool ReadAll(Stream s, byte[] buf)
-		{
-			for (int got = 0, n; got < buf.Length; got += n)
-				if ((n = s.Read(buf, got, buf.Length - got)) <= 0) return false;
-			return true;
-		}
-
 		/// <summary>Sends one message to a client as a frame.</summary>
 		public void Send(TcpClient client, string json)
 		{
@@ -89,6 +65,6 @@ namespace StandInServer
 			lock (m_Clients) { foreach (var c in m_Clients) c.Close(); m_Clients.Clear(); }
 		}
 
-		public void Dispose() { m_Listener.Stop(); DropClients(); }
+		public override void Dispose() { base.Dispose(); DropClients(); }
 	}
 }

@@ -1,41 +1,25 @@
 // Stand-in for the patch and web servers: serves a folder over plain HTTP GET and answers a POST with the body it received.
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 
 namespace StandInServer
 {
-	public sealed class PatchServer : IDisposable
+	public sealed class PatchServer : LoopbackServer
 	{
-		readonly TcpListener m_Listener;
 		readonly string m_Root;
-		public int Port { get; }
 		/// <summary>A GET's path, once its file is read and before it is answered.</summary>
 		public event Action<string> Served;
 
-		public PatchServer(int port, string root)
+		public PatchServer(int port, string root) : base(port)
 		{
 			m_Root = Path.GetFullPath(root);
-			m_Listener = new TcpListener(IPAddress.Loopback, port);
-			m_Listener.Start();
-			Port = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
 			Task.Run(AcceptLoop);
 		}
 
-		async Task AcceptLoop()
-		{
-			while (true)
-			{
-				TcpClient client;
-				try { client = await m_Listener.AcceptTcpClientAsync(); } catch (Exception) { return; }
-				_ = Task.Run(() => Serve(client));
-			}
-		}
-
-		void Serve(TcpClient client)
+		protected override void Serve(TcpClient client)
 		{
 			using (client)
 			{
@@ -48,7 +32,7 @@ namespace StandInServer
 					foreach (var line in head.Split("\r\n"))
 						if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(line.Substring(15).Trim());
 					var body = new byte[length];
-					for (int got = 0, n; got < length; got += n) if ((n = s.Read(body, got, length - got)) <= 0) break;
+					ReadAll(s, body);
 					string path = Uri.UnescapeDataString(request[1].Split('?')[0]).TrimStart('/');
 					if (request[0] == "POST") { Console.WriteLine("patch server: POST /" + path + " " + Encoding.UTF8.GetString(body)); Answer(s, 200, body); return; }
 					string file = Path.GetFullPath(Path.Combine(m_Root, path));
@@ -80,7 +64,5 @@ namespace StandInServer
 			s.Write(head, 0, head.Length);
 			s.Write(body, 0, body.Length);
 		}
-
-		public void Dispose() { m_Listener.Stop(); }
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityStandardAssets.ImageEffects
 {
 	public class PostEffectsBase : MonoBehaviour
 	{
-		protected bool supportHDRTextures = true;
 		protected bool isSupported = true;
 
 		public virtual bool CheckResources()
