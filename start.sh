@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the client as a player would: the stand-in servers (stubs/Server) on 127.0.0.1, then the host example.
-# Arguments go to the host (--seconds S, --frames N). The servers stop when the client ends.
+# Arguments go to the host (--seconds S, --frames N, --input FILE). The servers stop when the client ends.
 set -e
 cd "$(dirname "$0")"
 dotnet build -v q -nologo Game.sln > /dev/null

@@ -395,7 +395,7 @@ public class RichTextConstructor : MonoBehaviour {
                     if (urlstart_end != -1)
                     {
                         //后段
-                        string native_txt = txt.Substring(urlstart_end);
+                        string native_txt = txt.Substring(urlstart_end + 6);
 
                         //前段
                         string url_txt = txt.Substring(0, urlstart_end + 6);

@@ -50,12 +50,14 @@ public static class NGUITools
 	public static T FindInParents<T>(GameObject go) where T : Component { return go == null ? null : go.GetComponentInParent<T>(); }
 	public static T FindInParents<T>(Transform trans) where T : Component { return trans == null ? null : trans.gameObject.GetComponentInParent<T>(); }
 
-	// A box collider that covers the object's widget, or else all widgets below it.
+	// A box collider that covers the object's widget (and follows its size), or else all widgets below it.
 	public static BoxCollider AddWidgetCollider(GameObject go)
 	{
 		if (go == null) return null;
 		var box = go.GetComponent<BoxCollider>();
 		if (box == null) box = go.AddComponent<BoxCollider>();
+		var w = go.GetComponent<UIWidget>();
+		if (w != null) w.autoResizeBoxCollider = true;
 		UpdateWidgetCollider(box);
 		return box;
 	}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's asset bundles: a bundle is a zip whose entries are its assets (PLAN.md "Data"), read through the same description reader as Resources.
+// Stand-in for UnityEngine's asset bundles: a bundle is a zip whose entries are its assets (README "Data"), read through the same description reader as Resources.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -154,9 +154,14 @@ namespace UnityEngine
 		}
 		/// <summary>Stand-in only: a key goes down (and up again after the next frame).</summary>
 		public static void PressKey(KeyCode key) { s_Keys.Add(key); s_KeysDown.Add(key); s_Pending = true; }
-		/// <summary>Stand-in only: the touches of the next frame (empty: no finger).</summary>
-		public static void SetTouches(params Touch[] touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
+		/// <summary>Stand-in only: the touches of the next frame (empty: no finger); as in Unity, mouse button 0 and the pointer follow finger 0.</summary>
+		public static void SetTouches(params Touch[] touches)
+		{
+			s_Touches.Clear(); s_Touches.AddRange(touches);
+			foreach (var t in touches) if (t.fingerId == 0) SetMouseButton(0, t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled, t.position);
+		}
 		/// <summary>Stand-in only: an axis value such as "Mouse ScrollWheel".</summary>
+		public static void SetAxis(string name, float value) { s_Axes[name] = value; }
 
 		internal static void Reset()
 		{
@@ -175,7 +180,7 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier { get { return Environment.MachineName.GetHashCode().ToString("x8") + "-standin"; } }
+		public static string deviceUniqueIdentifier { get { return BitConverter.ToString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName)), 0, 4).Replace("-", "").ToLowerInvariant() + "-standin"; } }
 		public static string deviceModel { get { return "StandIn Device"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
 	}

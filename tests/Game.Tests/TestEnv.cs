@@ -37,6 +37,19 @@ public abstract class TestEnv : IDisposable
 
 	protected static void Frames(int n, float dt = 1 / 30f) { for (int i = 0; i < n; i++) PlayerLoop.Step(dt); }
 
+	/// <summary>One finger: its phase and position this frame (mouse button 0 follows it, as on a device).</summary>
+	protected static void Finger(TouchPhase phase, Vector2 pos, Vector2 delta = default(Vector2))
+	{
+		Input.SetTouches(new Touch { fingerId = 0, phase = phase, position = pos, deltaPosition = delta });
+	}
+
+	protected static void Tap(Vector2 pos)
+	{
+		Finger(TouchPhase.Began, pos); Frames(1);
+		Finger(TouchPhase.Ended, pos); Frames(1);
+		Input.SetTouches(); Frames(1);
+	}
+
 	public virtual void Dispose()
 	{
 		PlayerLoop.Reset();

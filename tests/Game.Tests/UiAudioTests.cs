@@ -9,7 +9,7 @@ public class UiAudioTests : UiTestEnv
 	void Sounds()
 	{
 		Bundle("ngui", "ngui_root", Root);
-		Bundle("ngui", "menu", "menu layer=UI\n  +UIPanel\n  Btn\n    +UIWidget\n    +UIPerform AudioName=hit");
+		Bundle("ngui", "menu", "menu layer=UI\n  +UIPanel\n  Btn layer=UI\n    +UIWidget\n    +BoxCollider size=100,100,0\n    +UIPerform AudioName=hit");
 		Bundle("audio", "bgm", "bgm\n  +AudioSource m_Clip=bgm_clip m_PlayOnAwake=false", "", ("bgm_clip.asset", "type: AudioClip\nlength: 0.5"));
 		Bundle("audio", "hit", "hit\n  +AudioSource m_Clip=hit_clip m_PlayOnAwake=false", "", ("hit_clip.asset", "type: AudioClip\nlength: 1"));
 	}
@@ -53,7 +53,7 @@ end");
 		Assert.Single(Playing("hit"));
 		Assert.Equal(6, root.transform.childCount);
 
-		UICamera.Notify(Go("menu/Btn"), "OnClick", null);
+		Tap(OnScreen(Go("menu/Btn")));
 		Frames(3);
 		Assert.Equal(2, Playing("hit").Length);
 		LuaTest.Run("AudioMgr.BindCamera()");

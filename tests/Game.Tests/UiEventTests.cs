@@ -57,12 +57,16 @@ end");
 		GameObject btn = Go("pad/Btn"), other = Go("pad/Other");
 		Input.mousePosition = new Vector3(640, 360, 0);
 		Frames(1);
-		Input.SetMouseButton(0, true, new Vector3(640, 360, 0));
+		for (int i = 0; i < 2; i++)
+		{
+			Input.SetMouseButton(0, true, new Vector3(640, 360, 0));
+			Frames(1);
+			Input.SetMouseButton(0, false, new Vector3(640, 360, 0));
+			Frames(1);
+		}
+		Input.SetAxis("Mouse ScrollWheel", 0.5f);
 		Frames(1);
-		Input.SetMouseButton(0, false, new Vector3(640, 360, 0));
-		Frames(1);
-		UICamera.Notify(btn, "OnDoubleClick", null);
-		UICamera.Notify(btn, "OnScroll", 0.5f);
+		Input.SetAxis("Mouse ScrollWheel", 0f);
 		UICamera.Notify(btn, "OnDragStart", null);
 		UICamera.Notify(btn, "OnDrag", new Vector2(3, -4));
 		UICamera.Notify(btn, "OnDragOver", other);
@@ -77,7 +81,7 @@ end");
 		var seen = new System.Collections.Generic.List<string>();
 		for (int i = 1; ev[i] != null; i++) seen.Add((string)ev[i]);
 		Assert.Equal(new[] { "hover:Btn,true", "press:Btn,true", "select:Btn,true", "press:Btn,false", "click:Btn",
-			"dbl:Btn", "scroll:Btn,0.5", "dragstart:Btn", "drag:Btn,3.0,-4.0", "over:Btn", "out:Btn", "end:Btn", "drop:Btn,Other",
+			"press:Btn,true", "press:Btn,false", "click:Btn", "dbl:Btn", "scroll:Btn,0.5", "dragstart:Btn", "drag:Btn,3.0,-4.0", "over:Btn", "out:Btn", "end:Btn", "drop:Btn,Other",
 			"key:Btn,13", "tip:Btn,true", "value:Bar,0.5", "text:Input,ab" }, seen);
 		Assert.Empty(Errors);
 	}

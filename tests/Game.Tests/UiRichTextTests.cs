@@ -17,7 +17,7 @@ chat layer=UI
       +RichTextConstructor
       Row active=false
         +UITable
-        Text active=false
+        Text active=false layer=UI
           +UILabel mOverflow=ResizeFreely
         Image active=false
           +UISprite";
@@ -60,7 +60,7 @@ end");
 		var anim = rich.GetChild(4).GetChild(2).GetComponent<UISpriteAnimation>();
 		Assert.Equal("emo", anim.namePrefix);
 		var link = rich.GetChild(3).GetChild(5).gameObject;
-		UICamera.Notify(link, "OnClick", null);
+		Tap(OnScreen(link));
 		Assert.Equal(1.0, LuaTest.Get("shop"));
 
 		var opened = new List<string>();
@@ -68,9 +68,13 @@ end");
 		Debug.logged += log;
 		LuaTest.Run("rich:SetRichText('[00ff00]ab\\ncd[url=http://a.b][u]site[/u][/url]')");
 		Assert.Equal(new[] { "[00ff00]ab", "[00ff00]cd|[00ff00][url=http://a.b][u]site[/u][/url]" }, Rows().Take(2));
-		UICamera.Notify(rich.GetChild(2).GetChild(3).gameObject, "OnClick", null);
+		Tap(OnScreen(rich.GetChild(2).GetChild(3).gameObject));
+		LuaTest.Run("rich:SetRichText('[url=go_shop]shop[/url] now')");
+		Assert.Equal(new[] { "[00ff00][url=go_shop]shop[/url]|[00ff00] now" }, Rows());
+		Tap(OnScreen(rich.GetChild(1).GetChild(2).gameObject));
 		Debug.logged -= log;
 		Assert.Equal(new[] { "Application.OpenURL http://a.b" }, opened);
+		Assert.Equal(2.0, LuaTest.Get("shop"));
 		Assert.Empty(Errors);
 	}
 }

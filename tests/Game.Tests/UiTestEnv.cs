@@ -105,4 +105,10 @@ end");
 	}
 
 	protected static GameObject Go(string path) { return GameObject.Find(path); }
+
+	/// <summary>The screen point of the middle of an NGUI object's collider, through the UI camera.</summary>
+	protected static Vector2 OnScreen(GameObject go)
+	{
+		return UICamera.mainCamera.WorldToScreenPoint(go.transform.TransformPoint(go.GetComponent<BoxCollider>().center));
+	}
 }

@@ -100,20 +100,6 @@ public abstract class WorldEnv : TestEnv
 		return LuaTest.Get(global);
 	}
 
-	/// <summary>One finger: its phase and position this frame (mouse button 0 follows it, as on a device).</summary>
-	protected static void Finger(TouchPhase phase, Vector2 pos, Vector2 delta = default(Vector2))
-	{
-		Input.SetTouches(new Touch { fingerId = 0, phase = phase, position = pos, deltaPosition = delta });
-		Input.SetMouseButton(0, phase != TouchPhase.Ended && phase != TouchPhase.Canceled, pos);
-	}
-
-	protected static void Tap(Vector2 pos)
-	{
-		Finger(TouchPhase.Began, pos); Frames(1);
-		Finger(TouchPhase.Ended, pos); Frames(1);
-		Input.SetTouches(); Frames(1);
-	}
-
 	public override void Dispose()
 	{
 		if (oldSuffix != null) GameMain.res_suffix = oldSuffix;
