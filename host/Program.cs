@@ -116,6 +116,7 @@ static class Program
 				break;
 			case "scroll": Input.SetAxis("Mouse ScrollWheel", F(w[1])); s_Scrolled = true; break;
 			case "key": Input.PressKey(Enum.Parse<KeyCode>(w[1])); break;
+			case "type": Input.Type(step.Substring(5)); break;
 			case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); break;
 			case "pause": PlayerLoop.SendPause(true); break;
 			case "resume": PlayerLoop.SendPause(false); break;

@@ -389,7 +389,7 @@ public class UIInput : MonoBehaviour
 		if (mDefaultText == null) mDefaultText = label != null && mValue.Length == 0 ? label.text : "";
 		UpdateLabel();
 	}
-	/// <summary>Typed text goes in here, as from the keyboard: each character passes onValidate (0 drops it) and the character limit.</summary>
+	/// <summary>Typed text (Input.inputString while selected) goes in here: each character passes onValidate (0 drops it) and the character limit.</summary>
 	public void Insert(string text)
 	{
 		string v = mValue;
@@ -404,6 +404,7 @@ public class UIInput : MonoBehaviour
 	void Update()
 	{
 		if (selection != this) return;
+		if (Input.inputString.Length > 0) Insert(Input.inputString);
 		if (Input.GetKeyDown(KeyCode.Backspace) && mValue.Length > 0) value = mValue.Substring(0, mValue.Length - 1);
 		if (Input.GetKeyDown(KeyCode.Return)) Run(onSubmit);
 	}

@@ -125,6 +125,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		static bool s_Pending;
 		public static Vector3 mousePosition { get; set; }
+		public static string inputString { get; private set; } = "";
 		public static Vector3 acceleration { get; set; }
 		public static Gyroscope gyro { get; } = new Gyroscope();
 		public static int touchCount { get { return s_Touches.Count; } }
@@ -154,6 +155,8 @@ namespace UnityEngine
 		}
 		/// <summary>Stand-in only: a key goes down (and up again after the next frame).</summary>
 		public static void PressKey(KeyCode key) { s_Keys.Add(key); s_KeysDown.Add(key); s_Pending = true; }
+		/// <summary>Stand-in only: the characters typed during the next frame (inputString).</summary>
+		public static void Type(string text) { inputString += text; s_Pending = true; }
 		/// <summary>Stand-in only: the touches of the next frame (empty: no finger); as in Unity, mouse button 0 and the pointer follow finger 0.</summary>
 		public static void SetTouches(params Touch[] touches)
 		{
@@ -167,12 +170,13 @@ namespace UnityEngine
 		{
 			s_Buttons.Clear(); s_Down.Clear(); s_Up.Clear(); s_Keys.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear(); s_Touches.Clear(); s_Axes.Clear();
 			mousePosition = acceleration = s_LastMouse = s_MouseDelta = Vector3.zero;
+			inputString = "";
 		}
 		internal static void BeginFrame() { s_Pending = false; s_MouseDelta = mousePosition - s_LastMouse; s_LastMouse = mousePosition; }
 		internal static void EndFrame()
 		{
 			if (s_Pending) return;
-			s_Down.Clear(); s_Up.Clear(); s_KeysUp.Clear();
+			s_Down.Clear(); s_Up.Clear(); s_KeysUp.Clear(); inputString = "";
 			foreach (var k in s_KeysDown) { s_KeysUp.Add(k); s_Keys.Remove(k); }
 			s_KeysDown.Clear();
 		}

@@ -76,13 +76,17 @@ end");
 		UICamera.Notify(btn, "OnKey", KeyCode.Return);
 		UICamera.Notify(btn, "OnTooltip", true);
 		Go("pad/Bar").GetComponent<UIProgressBar>().value = 0.5f;
-		Go("pad/Input").GetComponent<UIInput>().Insert("axb");
+		Go("pad/Input").GetComponent<UIInput>().isSelected = true;
+		Input.Type("axbc");
+		Frames(1);
+		Input.PressKey(KeyCode.Backspace);
+		Frames(1);
 		var ev = (LuaTable)LuaTest.Get("ev");
 		var seen = new System.Collections.Generic.List<string>();
 		for (int i = 1; ev[i] != null; i++) seen.Add((string)ev[i]);
 		Assert.Equal(new[] { "hover:Btn,true", "press:Btn,true", "select:Btn,true", "press:Btn,false", "click:Btn",
 			"press:Btn,true", "press:Btn,false", "click:Btn", "dbl:Btn", "scroll:Btn,0.5", "dragstart:Btn", "drag:Btn,3.0,-4.0", "over:Btn", "out:Btn", "end:Btn", "drop:Btn,Other",
-			"key:Btn,13", "tip:Btn,true", "value:Bar,0.5", "text:Input,ab" }, seen);
+			"key:Btn,13", "tip:Btn,true", "value:Bar,0.5", "select:Btn,false", "text:Input,abc", "text:Input,ab" }, seen);
 		Assert.Empty(Errors);
 	}
 }
