@@ -57,7 +57,7 @@ public class JsonLua
         {
             Parse(jsonobj);
         }
-        func.pcall(1, top);
+        func.pcall(isparse ? 1 : 0, top);
         LuaDLL.lua_settop(LuaManager.luaState.L, top - 1);
     }
     void Parse(object obj)
@@ -114,6 +114,10 @@ public class JsonLua
         {
             LuaDLL.lua_pushstring(state.L, "jason parse error: " + obj.GetType().ToString() + " is not matched");
             TDDebug.Error(string.Format("the type {0} not find a case to match",obj.GetType().ToString()));
+        }
+        else
+        {
+            LuaDLL.lua_pushnil(state.L);
         }
     }
     object GetTableData(int stackpos)
@@ -180,7 +184,7 @@ public class JsonLua
             Dictionary<string, object> dict = new Dictionary<string, object>();
             while (LuaDLL.lua_next(state.L, -2) != 0)
             {
-                string str = GetTableData(-2) as string;
+                string str = Convert.ToString(GetTableData(-2), System.Globalization.CultureInfo.InvariantCulture);
                 object value = GetTableData(-1);
                 dict[str] = value;
                 LuaDLL.lua_pop(state.L, 1);

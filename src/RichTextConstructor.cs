@@ -235,7 +235,7 @@ public class RichTextConstructor : MonoBehaviour {
                 {
                     SLua.LuaFunction fun = script as SLua.LuaFunction;
                     int count = JsonLua.pushTry(LuaManager.luaState.L);
-                    fun.pcall(1, count);
+                    fun.pcall(0, count);
                     SLua.LuaDLL.lua_settop(LuaManager.luaState.L, count - 1);
                 }
                 else

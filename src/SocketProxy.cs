@@ -183,6 +183,7 @@ public class SocketProxy
             catch (Exception ex)
             {
                 TDDebug.Log("socket connect error " + ex.Message);
+                lock (stateQueue) stateQueue.Enqueue(NET_STATE.ConnectFail);
             }
         }
     }
@@ -196,12 +197,12 @@ public class SocketProxy
             m_bWaitConnect = false;
             m_lLastRecvTime = DateTime.Now.Ticks;
             ReceiveFlag = true;
-            stateQueue.Enqueue(NET_STATE.Connect);
+            lock (stateQueue) stateQueue.Enqueue(NET_STATE.Connect);
         }
         catch (SocketException se)
         {
             TDDebug.Warn("SocketException: " + se.ToString());
-            stateQueue.Enqueue(NET_STATE.ConnectFail);
+            lock (stateQueue) stateQueue.Enqueue(NET_STATE.ConnectFail);
         }
     }
     #endregion
@@ -275,7 +276,7 @@ public class SocketProxy
     public static byte[] AESEncrypt(string Data)
     {
         byte[] bKey = Encoding.ASCII.GetBytes(AES_PWD);
-        byte[] bData = Encoding.ASCII.GetBytes(Data);
+        byte[] bData = Encoding.UTF8.GetBytes(Data);
         var DKey = new RijndaelManaged();
         DKey.Key = bKey;
         DKey.Mode = CipherMode.ECB;
@@ -302,10 +303,13 @@ public class SocketProxy
     #region 发送与接收
     public void Send(string jsonStr)
     {
-        sendDataQueue.Enqueue(jsonStr);
-        if (!isSend)
+        lock (sendlock)
         {
-            startSend();
+            sendDataQueue.Enqueue(jsonStr);
+            if (!isSend)
+            {
+                startSend();
+            }
         }
     }
     public string GetMessageID(string json)
@@ -319,7 +323,7 @@ public class SocketProxy
         {
             return string.Empty;
         }
-        string message_id = json.Substring(num + 4, 6);
+        string message_id = json.Substring(num + 4, Math.Min(6, json.Length - num - 4));
         return message_id;
     }
 
@@ -334,7 +338,8 @@ public class SocketProxy
                     string _send = sendDataQueue.Dequeue();
                     if (GameMain.IsDebug())
                     {
-                        var mssageId = Convert.ToInt32(GetMessageID(_send));
+                        int mssageId;
+                        int.TryParse(GetMessageID(_send), out mssageId);
                         if (mssageId != 100001)
                         {
                             TDDebug.Log("<color=\"#49CAFF\">send=" + _send + "</color>");
@@ -361,19 +366,28 @@ public class SocketProxy
     }
     private void sendCallback(IAsyncResult ir)
     {
-        int byteSend = socket.EndSend(ir);
-        sendBytePos += byteSend;
-        if (sendBytePos < sendByteLength)
+        try
         {
-            socket.BeginSend(sendByte, sendBytePos, sendByteLength - sendBytePos, SocketFlags.None, new AsyncCallback(sendCallback), null);
-        }
-        else
-        {
-            lock (sendlock)
+            int byteSend = socket.EndSend(ir);
+            sendBytePos += byteSend;
+            if (sendBytePos < sendByteLength)
             {
-                isSend = false;
-                startSend();
+                socket.BeginSend(sendByte, sendBytePos, sendByteLength - sendBytePos, SocketFlags.None, new AsyncCallback(sendCallback), null);
             }
+            else
+            {
+                lock (sendlock)
+                {
+                    isSend = false;
+                    startSend();
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            TDDebug.Log("socket send error " + ex.Message);
+            isSend = false;
+            CloseSocket();
         }
     }
 
@@ -463,7 +477,8 @@ public class SocketProxy
 
         if (stateQueue.Count > 0)
         {
-            NET_STATE state = stateQueue.Dequeue();
+            NET_STATE state;
+            lock (stateQueue) state = stateQueue.Dequeue();
             switch (state)
             {
                 case NET_STATE.Connect:
@@ -509,7 +524,8 @@ public class SocketProxy
                 string _Rece = AESDecrypt(readBuffer.ReadByte());
 				if(GameMain.IsDebug())
 				{
-					var mssageId = Convert.ToInt32(GetMessageID(_Rece));
+					int mssageId;
+					int.TryParse(GetMessageID(_Rece), out mssageId);
 					if (mssageId != 100001)
 					{
 						TDDebug.Log("<color=\"#00ff00\">rece=" + _Rece + "</color>");
@@ -540,7 +556,7 @@ public class SocketProxy
         m_bConnected = false;
         m_bWaitConnect = false;
         ReceiveFlag = true;
-        stateQueue.Enqueue(NET_STATE.Close);
+        lock (stateQueue) stateQueue.Enqueue(NET_STATE.Close);
     }
     #endregion
 }

@@ -56,14 +56,13 @@ namespace SLua
 
         /// <summary>
         /// Calls the function with the nArgs values on top of the stack as arguments (it is put below them),
-        /// under the message handler at errfunc (0 for none); the results stay on the stack. Only values above
-        /// the handler count as arguments. Returns false when Lua raised an error.
+        /// under the message handler at errfunc (0 for none); the results stay on the stack. Returns false when
+        /// Lua raised an error.
         /// </summary>
         public bool pcall(int nArgs, int errfunc)
         {
             IntPtr l = state.L;
             var s = LuaDLL.S(l);
-            nArgs = Math.Max(0, Math.Min(nArgs, s.GetTop() - Math.Max(errfunc, 0)));
             push(l);
             s.Insert(-(nArgs + 1));
             return s.PCall(nArgs, -1, errfunc) == LuaStatus.OK;

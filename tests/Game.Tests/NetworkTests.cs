@@ -30,7 +30,7 @@ public class NetworkTests : TestEnv
 		Assert.True(done());
 	}
 
-	static void Connect(int port)
+	static void Connect(int port, string host = "127.0.0.1")
 	{
 		LuaTest.Boot();
 		NetManager.GetInstance();
@@ -41,7 +41,7 @@ net = NetWraper.Create('" + Key + @"')
 net:SetConnectCallBack(function() connected = true end)
 net:SetConnectFailCallBack(function() failed = true end)
 net:SetCloseCallBack(function() closed = true end)
-net:Connect('127.0.0.1', " + port + ")");
+net:Connect('" + host + "', " + port + ")");
 	}
 
 	[Fact]
@@ -63,14 +63,16 @@ net:Connect('127.0.0.1', " + port + ")");
 		}
 	}
 
-	[Fact]
-	public void ConnectingToNothingCallsTheFailCallback()
+	[Theory]
+	[InlineData("127.0.0.1")]
+	[InlineData("localhost")]
+	public void ConnectingToNothingCallsTheFailCallback(string host)
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Connect(port);
+		Connect(port, host);
 		Until(() => LuaTest.Get("failed") != null);
 		Assert.Null(LuaTest.Get("connected"));
 	}
@@ -128,6 +130,16 @@ net:Connect('127.0.0.1', " + port + ")");
 		Assert.Equal("y", LuaTest.Get("got.sub.deep.x"));
 		JsonLua.GetInstance().JasonToLua("{\"flag\":true}", true);
 		Assert.Equal("jason parse error: System.Boolean is not matched", LuaTest.Get("got.flag"));
+		JsonLua.GetInstance().JasonToLua("{\"a\":null,\"b\":[1,null,3],\"c\":\"x\"}", true);
+		Assert.Equal("x", LuaTest.Get("got.c"));
+		Assert.Equal(3.0, ((LuaTable)LuaTest.Get("got.b"))[3]);
+		LuaTest.Run("function dispatch_msg(...) n = select('#', ...) end t = { 5, 6, name = 'n' }");
+		JsonLua.GetInstance().JasonToLua("{}");
+		Assert.Equal(0.0, LuaTest.Get("n"));
+		lua.GetGlobal("t");
+		json = JsonLua.GetInstance().LuaToJson();
+		lua.Pop(1);
+		Assert.Contains("\"2\":6", json);
 	}
 
 	[Fact]
