@@ -131,6 +131,7 @@ public class IPAWraper : MonoBehaviour {
         // vip1_zalrefen_A7 restores direct id vip1 and order id A7.
         String [] xx = transaction.Split(new String[]{"_zalrefen_"}, System.StringSplitOptions.None);
         DirectpPurchase_id = xx[0];
+        orderId.Remove(0, orderId.Length);
         orderId.Append (xx[1]);
 		TDDebug.Log("恢复后直购ID：" + DirectpPurchase_id);
         TDDebug.Log("恢复后订单号：" + orderId.ToString());       

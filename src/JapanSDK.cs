@@ -115,6 +115,7 @@ public class JapanSDK : BaseSDK{
 	    nTex.ReadPixels( new Rect( 0, 0, newWidth, newHeight ), 0, 0);
 	    nTex.Apply();
 	    RenderTexture.active = null;
+	    RenderTexture.ReleaseTemporary( rt );
 
 	    return nTex;
 	}

@@ -32,7 +32,7 @@ public class YSDK : BaseSDK
 	}
 
 	void OnLoginSuccess(string msg) {
-		string[] values = msg.Split(new char[] { '~' }, StringSplitOptions.RemoveEmptyEntries);
+		string[] values = msg.Split(new char[] { '~' }, StringSplitOptions.None);
 		LuaFunction fun = LuaManager.luaState ["OnYSDKLoginSuccess"] as LuaFunction;
 		if (fun != null)
 			fun.call(values[0], values[1], values[2], values[3], values[4], values[5], values[6]);

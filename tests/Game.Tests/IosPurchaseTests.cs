@@ -84,4 +84,14 @@ ipa:SetOrderID('B8')");
 		Assert.Equal("receipt,tx0,,", Provided(1));
 		Assert.Equal("receipt,tx1,vip2,C3", Provided(2));
 	}
+
+	[Fact]
+	public void RestoreOfTheOrderInFlightKeepsOneOrderId()
+	{
+		LuaTest.Run("ConfigManager.GetInstance():Add('ios_order', 'vip1_zalrefen_A7') ipa:SetOrderID('A7')");
+		Store("OnRestoreTransaction", "tx1");
+		Store("OnRestoreTransaction", "tx1");
+		Store("ProvideContent", "receipt\ttx1");
+		Assert.Equal("receipt,tx1,vip1,A7", Provided(1));
+	}
 }
