@@ -69,7 +69,7 @@ public class ConfigManager
 		while (!sr.EndOfStream)
 		{
 			string line = sr.ReadLine();
-			string[] parts = line.Split(':');
+			string[] parts = line.Split(new char[] { ':' }, 2);
 			if (parts.Length == 2)
 			{
 				ConfigInfo.Add(parts[0], parts[1]);
@@ -141,7 +141,7 @@ public class ConfigManager
 				saver_str.Append(pair.Key).Append(":").Append(pair.Value).Append("\n");
 			}
 
-			byte[] data = Encoding.Default.GetBytes(saver_str.ToString());
+			byte[] data = Encoding.UTF8.GetBytes(saver_str.ToString());
 			fs.Write(data, 0, data.Length);
 			fs.Close();
 			fs = null;

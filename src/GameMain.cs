@@ -202,9 +202,8 @@ public class GameMain : MonoBehaviour
     //设置专用
     public static bool is_mainlogin_run = false;
     /// <summary>
-    /// Because is_mainlogin_run is static and never cleared in this class, a later host, such as
-    /// the one ReStart creates, returns here without replaying the video or re-subscribing the
-    /// token handler.
+    /// Once is_mainlogin_run is set, a later call returns at once; ReStart clears it so the host
+    /// it creates runs the flow again.
     /// </summary>
     private void main_loginc()
     {
@@ -235,7 +234,7 @@ public class GameMain : MonoBehaviour
 
     /// <summary>
     /// Japanese builds with a real SDK defer main_loginc until the SDK's write-permission check
-    /// calls back. If the SDK name is "null", main_loginc is not called from Start at all.
+    /// calls back. If the SDK name is "null", main_loginc is called at once, as in other builds.
     /// </summary>
     private void Start()
     {
@@ -247,6 +246,10 @@ public class GameMain : MonoBehaviour
             {
                 SDKWraper.Init();
                 SDKWraper.CheckWritePermission(main_loginc);
+            }
+            else
+            {
+                main_loginc();
             }
         }else
         { 
@@ -1035,8 +1038,9 @@ public class GameMain : MonoBehaviour
         return false;
     }
     /// <summary>
-    /// Clears bundles and destroys every object except "[DOTween]". It resets the host reference
-    /// and the update and key callbacks, then runs main again, which creates a fresh host.
+    /// Clears bundles and destroys every object except "[DOTween]". It resets the host reference,
+    /// the login flag and the update and key callbacks, then runs main again, which creates a fresh
+    /// host that runs the login flow again.
     /// </summary>
     public void ReStart()
     {
@@ -1052,6 +1056,7 @@ public class GameMain : MonoBehaviour
         }
 
         GameMain.main_go = null;
+        GameMain.is_mainlogin_run = false;
         _onUpdate = null;
         KeyCallBack = null;
 

@@ -74,8 +74,8 @@ public static class Lang {
 	
 	public static string str0006	{
 		get {
-			text[0] = "網路不好 重啓試試!"; 
-			text[1] = "网络不好 重启试试!";
+			text[0] = "网络不好 重启试试!"; 
+			text[1] = "網路不好 重啓試試!";
 			text[2] = "No Network. Please restart the game.";
 			text[3] = "인터넷 연결 에러, 인터넷 연결 상태를 확인하세요.";
 			text[4] = "ネット接続ができません。もう一度お試し下さい";

@@ -238,8 +238,8 @@ public class LuaManager : MonoBehaviour
                 {
                     callback(name);
                 }
-                www.Dispose();
             }
+            www.Dispose();
             isloaded = true;
         }
     }

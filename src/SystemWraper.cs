@@ -163,7 +163,7 @@ public class SystemWraper
     /// <returns>返回 true 表示 Big5 编码，否则返回 false。</returns>
     public static bool IsBig5Code(string word)
     {
-        byte[] bytes = Encoding.Default.GetBytes(word);
+        byte[] bytes = Encoding.GetEncoding("big5").GetBytes(word);
         if (bytes.Length <= 1)
         {
             return false;
@@ -281,6 +281,7 @@ public class SystemWraper
 
 
         byte[] bytes = combin.EncodeToPNG();
+        GameObject.Destroy(combin);
         string filePath = Codes.FileUtil.GetWritePath("hello.png");
         File.WriteAllBytes(filePath, bytes);           
     }
@@ -303,6 +304,7 @@ public class SystemWraper
         RenderTexture.active = null;
         GameObject.Destroy(renderTexture);
         byte[] bytes = screenShot.EncodeToPNG();
+        GameObject.Destroy(screenShot);
         string filePath = Codes.FileUtil.GetWritePath(filename + ".png");
         System.IO.File.WriteAllBytes(filePath, bytes);
         UnityEngine.Debug.Log(string.Format("截屏了一张照片: {0}", filePath));
@@ -394,6 +396,7 @@ public class SystemWraper
             File.Delete(path);
             TextureScale.Bilinear(srcTexture, width, height);
             File.WriteAllBytes(Application.persistentDataPath + "/" + fileName, srcTexture.EncodeToPNG());
+            GameObject.Destroy(srcTexture);
         }       
     }
 

@@ -161,6 +161,8 @@ public class TouchGiri : MonoBehaviour {
         dt.SetPixels(0, 0, rec.width, rec.height, colors);
 
         SavePng(dt, filename);
+        Destroy(t);
+        Destroy(dt);
         Debug.Log(string.Format("截屏了一张照片: {0}", filename));
     }
 

@@ -207,12 +207,14 @@ GameMain.SendHttpPost('" + url + @"/post', { 'a', 'b' }, { '1', 'x y' }, functio
 		Assert.Null(LuaTest.Get("movie"));
 		Frames(1);
 		Assert.Equal("done", LuaTest.Get("movie"));
-		LuaTest.Run("GameMain.OnUpdate = function() end GameMain.GetInstance():ReStart()");
-		Frames(2);
+		LuaTest.Run("GameMain.OnUpdate = function() end GameMain.KeyCallBack = function() GameMain.GetInstance():ReStart() end");
+		Input.PressKey(KeyCode.Escape);
+		Frames(3);
 		Assert.Null(GameMain.OnUpdate);
 		Assert.True(oldHost == null);
 		Assert.NotNull(GameMain.GetInstance());
 		Assert.NotNull(GameObject.Find("_gameMain"));
+		RunUntilBooted(); // the new host runs the login flow and the start script again
 	}
 
 	static void WritePng(string path, int w, int h, Color c)

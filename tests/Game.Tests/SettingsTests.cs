@@ -15,12 +15,14 @@ public class SettingsTests : TestEnv
 		cm.init();
 		ConfigManager.UserKey = "";
 		cm["sZipKey"] = "abc";
+		cm["server"] = "127.0.0.1:9100";
 		cm.Save();
 		Assert.Contains("sZipKey:abc", File.ReadAllText(Path.Combine(Persistent, "td_config.cfg")));
 		cm.SetEx("sZipKey", "changed");
 		var again = new ConfigManager();
 		again.init();
 		Assert.Equal("abc", again.GetValue("sZipKey"));
+		Assert.Equal("127.0.0.1:9100", again.GetValue("server"));
 		again.SaveFile("notes.txt", "héllo");
 		Assert.Equal("héllo", again.LoadFile("notes.txt"));
 	}
