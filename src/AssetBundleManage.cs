@@ -107,7 +107,7 @@ public class AssetBundleManage:MonoBehaviour {
             this.isPermanent = isPermanent;
             if (asset != null)
             {
-                this.asset = asset[0];
+                this.asset = Array.Find(asset, a => url.EndsWith("/" + a.name + GameMain.res_suffix)) ?? asset[0];
             }
         }
 
@@ -143,7 +143,7 @@ public class AssetBundleManage:MonoBehaviour {
                 CacheAssetBundle.Remove(url);
             }
             if (assetBundle != null) {
-                assetBundle.Unload(false);
+                assetBundle.Unload(unloadAllLoadedObjects);
                 assetBundle = null;
             }
             asset = null;
@@ -323,7 +323,7 @@ public class AssetBundleManage:MonoBehaviour {
         }
         if (create_request.isDone) {
             if (create_request.assetBundle == null) {
-                info.state = 2;
+                info.state = -1;
                 create_request = null;
                 Debug.LogError("assetBundle is null: "+info.url);
             }

@@ -548,6 +548,7 @@ public class PatcherUpdate : MonoBehaviour
 
         StartDownFile(new DownFileInfo(ServerRootUrl + "/" + "downlistdir/" + DownListName_ext + "_" + server_versions + ext, null, null, delegate(DownFileInfo File)
         {
+            ServerDwonList.Clear();
             MemoryStream fs = new System.IO.MemoryStream(File.www.bytes);
             StreamReader sr = new System.IO.StreamReader(fs);
             string strline = null;

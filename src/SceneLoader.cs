@@ -47,8 +47,8 @@ public class SceneLoader : MonoBehaviour
 
             if (!PatcherUpdate.GetInstance().CheckAsset(s_mainscenepath))
             {
+                is_scene_done = false;
                 PatcherUpdate.callbackdelegate callback = (PatcherUpdate.DownFileInfo info) => {
-                    is_scene_done = false;
                     #region With dependency maps
                     TDDebug.Log("#######################:2222222222222222222222");
                     AssetBundleManage.GetInstance().LoadScene(scenename, (url, prog) => { }, (urllist) =>
@@ -84,7 +84,6 @@ public class SceneLoader : MonoBehaviour
 
         AsyncOperation op = SceneManager.LoadSceneAsync(s_scene_name, Mode);
         
-        yield return op;
         op.allowSceneActivation = false;
 
         #region Progress
@@ -109,6 +108,7 @@ public class SceneLoader : MonoBehaviour
         #endregion
 
         op.allowSceneActivation = true;
+        yield return op;
         if (op.isDone)
         {
             is_scene_done = true;

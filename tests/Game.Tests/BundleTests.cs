@@ -17,9 +17,11 @@ public class BundleTests : UpdateEnv
 		lines.Add(Ship("assetbundles/ngui/common.and", Zip(("common.txt", "shared"))));
 		lines.Add(Ship("assetbundles/ngui/panel.and", Zip(("panel.prefab", "panel\n  title\n"))));
 		for (int i = 0; i <= 20; i++) lines.Add(Ship("assetbundles/ngui/p" + i + ".and", Zip(("p" + i + ".prefab", "p" + i))));
+		lines.Add(Ship("assetbundles/ngui/broken.and", Bytes("not a zip")));
+		lines.Add(Ship("assetbundles/ngui/hero.and", Zip(("skin.txt", "skin"), ("hero.prefab", "hero\n"))));
 		foreach (var s in new[] { "level1", "level2" }) lines.Add(Ship("assetbundles/scenes/" + s + ".and", Zip((s + ".scene", s + "_root\n"))));
 		PackageList(lines);
-		Publish("2", Serve("2", "assetbundles/ngui/extra.and", Zip(("extra.prefab", "extra")), 2));
+		Publish("2", Serve("2", "assetbundles/ngui/extra.and", Zip(("extra.prefab", "extra")), 2), Serve("2", "assetbundles/scenes/level3.and", Zip(("level3.scene", "level3_root\n")), 2));
 		GameMain.res_suffix = ".and";
 		LuaTest.Boot();
 		Lua(@"
@@ -109,6 +111,18 @@ end");
 		Assert.Equal(1, CountServed("and/2/assetbundles/ngui/extra.and"));
 	}
 
+	[Fact]
+	public void ABrokenBundleLetsTheQueueGoOnAndAPrefabIsFoundAmongItsAssets()
+	{
+		Boot();
+		Lua(@"
+ab:Load(UI, 'broken', false, false, false, nil, function(go) broken = true end)
+ab:Load(UI, 'hero', false, false, false, nil, function(go) hero = go end)");
+		Until(() => AssetBundleManage.GetInstance().GetWaitDownAssetBundleCount() == 0, "the queue");
+		Assert.Null(LuaTest.Get("broken"));
+		Assert.Equal("hero", Go("hero").name);
+	}
+
 	static bool Active(string root) { return SceneManager.GetActiveScene().GetRootGameObjects()[0].name == root && GameObject.Find(root) != null; }
 
 	[Fact]
@@ -145,5 +159,16 @@ ok2 = sm:LoadScene('level2', 0)");
 		Lua("sm:UnLoadScene()");
 		Assert.False(SceneManager.GetSceneByName("level1").isLoaded);
 		Assert.Equal(1, SceneManager.sceneCount);
+	}
+
+	[Fact]
+	public void ASecondSceneLoadWhileTheFirstDownloadsIsRefused()
+	{
+		Boot();
+		Lua("D3SceneManager.GetInstance():LoadScene('level3', 0, function() loaded = 'level3' end)");
+		D3SceneManager.GetLoader().LoadScene("level1");
+		Until(() => LuaTest.Get("loaded") != null, "level3");
+		Assert.Equal("level3", SceneManager.GetActiveScene().name);
+		Assert.False(SceneManager.GetSceneByName("level1").isLoaded);
 	}
 }

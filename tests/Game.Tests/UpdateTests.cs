@@ -161,6 +161,22 @@ pu:UpdateAsset('s2.txt', function(info) got = info.url end, function(info) faile
 	}
 
 	[Fact]
+	public void ALaterSplitStepDownloadsEachFileOnce()
+	{
+		Publish("2", Serve("2", "s1.txt", Bytes("one"), 1), Serve("2", "s2.txt", Bytes("two"), 2));
+		LuaTest.Boot();
+		Lua(Start + "pu:CheckVersions(1)");
+		for (int step = 1; step <= 2; step++)
+		{
+			if (step == 2) Lua("ver = nil PatcherUpdate.GetInstance():CheckVersions(2)");
+			Until(() => Screen("YesNo").activeInHierarchy, "the size prompt");
+			Press("button_yes");
+			Until(() => LuaTest.Get("ver") != null, "Complete");
+		}
+		Assert.Equal(1, CountServed("and/2/s2.txt"));
+	}
+
+	[Fact]
 	public void CheckCorrectDownloadsAgainWhatIsWrongOrMissing()
 	{
 		Publish("2", Serve("2", "ok.txt", Bytes("fine")), Serve("2", "bad.txt", Bytes("right")), Serve("2", "gone.txt", Bytes("back")));
