@@ -53,14 +53,14 @@ public class ActorWraper
 	#region Monobaseactor
     public Transform GetTransform()
     {
-		if (_go == null ) {
+		if (_go == null || GetMonoBaseActor() == null) {
             return null;
 		}
         return _mba.transform;
     }
 
     public Transform GetChildTransform( string name){
-        if(_go == null ) {
+        if(_go == null || GetMonoBaseActor() == null) {
             return null;
         }
         var trs = _mba.GetComponentsInChildren(typeof(Transform));
@@ -650,9 +650,11 @@ public class ActorWraper
         float dis = 0f;
         if(_mba.moveCom)
         {
-            for(int i = _mba.moveCom.currentPoint; i < _mba.moveCom.waypoints.Length; i++)
+            Vector3 from = _mba.transform.position;
+            for(int i = _mba.moveCom.currentPoint + 1; i < _mba.moveCom.waypoints.Length; i++)
             {
-                dis += Vector3.Distance(_mba.transform.position,_mba.moveCom.waypoints[i]);
+                dis += Vector3.Distance(from,_mba.moveCom.waypoints[i]);
+                from = _mba.moveCom.waypoints[i];
             }
         }
         return dis;

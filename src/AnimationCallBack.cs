@@ -15,11 +15,13 @@ public class AnimationCallBack : MonoBehaviour {
             AnimationClip[] aniinfo = anim.runtimeAnimatorController.animationClips;
             for (int i = 0; i < aniinfo.Length; i++)
             {
+                if (System.Array.Exists(aniinfo[i].events, x => x.functionName == "OnAnimStart"))
+                    continue;
                 AnimationEvent e = new AnimationEvent();
                 e.stringParameter = aniinfo[i].name;
                 e.time = 0f;
                 e.functionName = "OnAnimStart";
-                aniinfo[i].events = new AnimationEvent[] { e };
+                aniinfo[i].AddEvent(e);
             }
         }   
     }

@@ -176,7 +176,7 @@ public class AutoEffectManager : StateMachineBehaviour {
 			atr = al [i];
 			aci = atr.GetCurrentAnimatorClipInfo (0);
 			for (int j = 0; j < aci.Length; j++) {
-				id = aci [j].GetHashCode ();
+				id = Animator.StringToHash (aci [j].clip.name);
 				if (atr.HasState (0, id)){
 					atr.Play (id, 0, 0f);
 				}

@@ -11,8 +11,8 @@ public class EffectFix : BaseEffect
         base.Play();
         if (EffectInfo.StartTransform)
         {
-            transform.rotation = EffectInfo.StartTransform.rotation;
             transform.SetParent(EffectInfo.StartTransform, false);
+            transform.rotation = EffectInfo.StartTransform.rotation;
             transform.localPosition = Vector3.zero;
         }
     }

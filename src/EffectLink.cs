@@ -25,8 +25,8 @@ public class EffectLink : BaseEffect
     public override void Play()
     {
         base.Play();
-        StartT = Utils.GetChildTransformByName(this.transform, "Start").gameObject;
-        End = Utils.GetChildTransformByName(this.transform, "End").gameObject;
+        StartT = Utils.GetChildTransformByName(this.transform, "Start")?.gameObject;
+        End = Utils.GetChildTransformByName(this.transform, "End")?.gameObject;
 
         if (StartT == null || End == null)
         {

@@ -61,8 +61,9 @@ public class GameEffectManager : MonoBehaviour
 		sript.name = url;
 		AssetBundleManage.GetInstance().Load(AssetBundleManage.BundleType.EFFECT, url, true, false,false, null, (a_go) =>
 		{
-			GameObject cgo = GameObject.Instantiate(a_go) as GameObject;
-			cgo.name = evo.SourceName;
+			GameObject cgo = a_go == null ? null : GameObject.Instantiate(a_go) as GameObject;
+			if (cgo != null)
+				cgo.name = evo.SourceName;
 			CallBackProcess(cgo, base_go);
 		});
 		return base_go;

@@ -335,7 +335,7 @@ public class MonoBaseActor : MonoBehaviour {
         if (gameObject.transform.eulerAngles == Vector3.zero)
             gameObject.transform.eulerAngles = tmp.transform.eulerAngles;
         objModel.transform.localPosition = Vector3.zero;
-        objModel.transform.localRotation.Set(0, 0, 0, 0);
+        objModel.transform.localRotation = Quaternion.identity;
 
         Animator am = objModel.GetComponent<Animator>();
         // AlwaysAnimate keeps the root Animator updating even when the model is off screen.

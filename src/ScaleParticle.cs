@@ -40,15 +40,16 @@ public class ScaleParticle : MonoBehaviour {
 	}
 
     PsScaleStruct pss;
+    float lastScale = 1.0f;
 	
 	// Update is called once per frame
 	void Update () {
 
-        // Only the x component is used. When the scale is exactly 1 the loop is skipped, so the
-        // systems keep whatever values they were last given. Example: startSize 2 at scale 0.5
-        // becomes 1.
-        if (transform.lossyScale.x != 1.0f)
+        // Only the x component is used. At scale 1 the loop is skipped once the systems hold their
+        // base values again. Example: startSize 2 at scale 0.5 becomes 1.
+        if (transform.lossyScale.x != 1.0f || lastScale != 1.0f)
         {
+            lastScale = transform.lossyScale.x;
             for (int i = 0; i < listScalePs.Count; i++)
             {
                 pss = listScalePs[i];

@@ -241,7 +241,7 @@ public class splineMove : MonoBehaviour{
 	 */
 	public void Pause(float seconds = 0)
     {
-		StopCoroutine(Wait(0));
+		StopAllCoroutines();
 
 		if (tween != null)
 			tween.Pause();

@@ -11,6 +11,7 @@ public class ActorTests : WorldEnv
 		Boot("", Actor("hero"));
 		var a = Await(@"ActorWraper.Create('hero', 2, function(a) actor = a end)", "actor");
 		Assert.NotNull(a);
+		Assert.Equal(Quaternion.identity, GameObject.Find("hero").transform.GetChild(0).localRotation);
 		LuaTest.Run(@"
 			actor:SetPos(1, 2, 3); actor:SetAngles(0, 45, 0); actor:SetName('boss')
 			r = { pos = actor:GetPos(), ang = actor:GetAngles(), root = actor:GetRootPoint(), active = actor.IsActive,
@@ -30,21 +31,13 @@ public class ActorTests : WorldEnv
 		Assert.Equal(false, r["again"]);
 	}
 
-	// The model's animator; its clips get the end event an artist puts on them (AnimationCallBack.Awake replaces a clip's events).
-	static Animator AnimatorWithEndEvents(string name = "hero")
-	{
-		var anim = GameObject.Find(name + "(Clone)").GetComponent<Animator>();
-		foreach (var clip in anim.runtimeAnimatorController.animationClips)
-			if (!clip.isLooping) clip.AddEvent(new AnimationEvent { functionName = "AnimeCallBack", time = clip.length, stringParameter = clip.name + "_end" });
-		return anim;
-	}
-
 	[Fact]
 	public void J37_StatesSpeedCrossFadeEndCallbacksAndStateEffects()
 	{
-		Boot("", Actor("hero"));
+		// attack01 carries the end event an artist puts on a clip
+		Boot("", Actor("hero", Model, Controller.Replace("attack01 0.5", "attack01 0.5 event=0.5:AnimeCallBack:attack01_end")));
 		Await(@"ActorWraper.Create('hero', 1, function(a) actor = a end)", "actor");
-		var anim = AnimatorWithEndEvents();
+		var anim = GameObject.Find("hero(Clone)").GetComponent<Animator>();
 		var entered = new System.Collections.Generic.List<string>();
 		anim.GetBehaviour<StateMachine>().StateEnter = (a, info) => entered.Add(info.IsName("skill01") ? "skill01" : info.IsName("attack01") ? "attack01" : "other");
 		Frames(1);
@@ -107,7 +100,7 @@ public class ActorTests : WorldEnv
 		Assert.InRange(t.position.z, 13f, 17f);
 		Assert.Equal(1.0, Num("actor:ToMoveCurrentPoint()"));
 		Assert.InRange(Num("actor:GetPointPos(2)[3]"), 19, 21);
-		Assert.InRange(Num("actor:DisToFinish()"), 15, 35);
+		Assert.InRange(Num("actor:DisToFinish()"), 28.5 - t.position.z, 31.5 - t.position.z);
 		LuaTest.Run("actor:PauseMove(true)");
 		float z = t.position.z;
 		Frames(10);

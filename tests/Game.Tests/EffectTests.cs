@@ -48,6 +48,8 @@ public class EffectTests : WorldEnv
 			e0 = fx(0, {9, 9, 9}, nil, nil, nil, nil, nil, 0, 0.5, 2, 'life')");
 		Frames(8);
 		Assert.Equal("weapon", Lua("e1:GetGameObject():GetParent():GetName()"));
+		var e1 = ((EffectWraper)LuaTest.Get("e1")).transform;
+		Assert.True(Quaternion.Angle(e1.parent.rotation, e1.rotation) < 0.1f && e1.parent.rotation != Quaternion.identity);
 		Assert.Equal(new Vector3(1, 2, 3), Pos("e6"));
 		Assert.Equal(new Vector3(5, 0, 5), Pos("e8"));
 		Assert.Equal(new Vector3(9, 9, 9), Pos("e0"));

@@ -66,9 +66,9 @@ public abstract class WorldEnv : TestEnv
 		Assert.True(ready);
 	}
 
-	protected static (string dir, string name, (string, string)[] entries) Actor(string name, string model = Model)
+	protected static (string dir, string name, (string, string)[] entries) Actor(string name, string model = Model, string controller = Controller)
 	{
-		return ("actor", name, new[] { (name + ".prefab", model.Replace("hero rot", name + " rot")), ("hero_ctrl.asset", Controller), ("hero_mat.asset", "type: Material\nproperties: _Value=0; _hitcolor=1,1,1,1; _Outline=0.5\n") });
+		return ("actor", name, new[] { (name + ".prefab", model.Replace("hero rot", name + " rot")), ("hero_ctrl.asset", controller), ("hero_mat.asset", "type: Material\nproperties: _Value=0; _hitcolor=1,1,1,1; _Outline=0.5\n") });
 	}
 
 	protected static (string dir, string name, (string, string)[] entries) Fx(string name, string text = Effect)
