@@ -176,6 +176,14 @@ public class CameraManager : MonoBehaviour
         lightParticle = this.gameObject.transform.Find("scenefakelightFX");
     }
 
+    void OnDestroy()
+    {
+        if (screenTex != null)
+        {
+            screenTex.Release();
+        }
+    }
+
     public static CameraManager GetInstance()
     {
         if (_inst == null)
@@ -438,10 +446,10 @@ public class CameraManager : MonoBehaviour
             float dump = 0;
             if(fDynSpd> 0)
             {
-                float dumpXa = (fDynXA - xAngle) / fDynSpd;
-                float dumpYa = (fDynYA - yAngle) / fDynSpd;
-                float dumpDist = (fDynDist - distance) / fDynSpd;
-                float dumpFov = (fDynFov - fov) / fDynSpd;
+                float dumpXa = Mathf.Abs(fDynXA - xAngle) / fDynSpd;
+                float dumpYa = Mathf.Abs(fDynYA - yAngle) / fDynSpd;
+                float dumpDist = Mathf.Abs(fDynDist - distance) / fDynSpd;
+                float dumpFov = Mathf.Abs(fDynFov - this.fov) / fDynSpd;
 
                 dump = (dumpXa > dumpYa) ? dumpXa : dumpYa;
                 dump = (dump > dumpDist) ? dump : dumpDist;

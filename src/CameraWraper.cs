@@ -366,7 +366,7 @@ public class CameraWraper
             //直接使用平移而不使用加速的方法
             Vector3 forward = camera.transform.TransformDirection(Vector3.forward);
             RaycastHit hit = new RaycastHit();
-            Vector3 endPos = Vector3.zero;
+            Vector3 endPos = currentPos;
             if (Physics.Raycast(camera.transform.position, forward, out hit, 1000))
             {
                 Vector3 hitPoint = hit.point;
@@ -406,7 +406,7 @@ public class CameraWraper
 
             Vector3 forward = camera.transform.TransformDirection(Vector3.forward);
             RaycastHit hit = new RaycastHit();
-            Vector3 endPos = Vector3.zero;
+            Vector3 endPos = currentPos;
             if (layer == null)
             {
                 if (Physics.Raycast(camera.transform.position, forward, out hit, 1000))

@@ -58,6 +58,7 @@ public class GameCamera : MonoBehaviour
 	private static float FovBegin;
 	private static float FovEnd;
 	private static float FovTime = 0;
+	private static float FovVelocity = 0;
 
 	private static bool bisZoom = false;
 	private static float FovMax = 0;
@@ -255,6 +256,11 @@ public class GameCamera : MonoBehaviour
 	{
 		if (Input.touchCount == 2)
 		{
+			if (Input.GetTouch (0).phase == TouchPhase.Began || Input.GetTouch (1).phase == TouchPhase.Began)
+			{
+				oldPosition1 = Input.GetTouch (0).position;
+				oldPosition2 = Input.GetTouch (1).position;
+			}
 			if (Input.GetTouch (0).phase == TouchPhase.Moved)
 			{
 				if (Input.GetTouch (1).phase == TouchPhase.Moved) 
@@ -526,16 +532,17 @@ public class GameCamera : MonoBehaviour
 	{
 		SmoothFov ();
 
+		bool overUI = false;
 		if (Input.GetMouseButton (0))
 		{ 
 			//点击到UI事件
 			if (TDDebug.CheckUGuiRaycastObjects() || NGUIManager.IsMouseOverUI) 
 			{
-				return;
+				overUI = true;
 			}
 		}
 
-		if (!bisFocus && !bisSmooth) 
+		if (!overUI && !bisFocus && !bisSmooth) 
 		{
 			RTSMove ();
 		}
@@ -589,8 +596,7 @@ public class GameCamera : MonoBehaviour
 	{
 		if (bisSmFov) 
 		{
-			float velocity = 0;
-			mainCamera.fieldOfView = Mathf.SmoothDamp(mainCamera.fieldOfView, FovEnd, ref velocity, FovTime) ;
+			mainCamera.fieldOfView = Mathf.SmoothDamp(mainCamera.fieldOfView, FovEnd, ref FovVelocity, FovTime) ;
 
 			if(Mathf.Abs(mainCamera.fieldOfView-FovEnd) <= 0.1)
 			{
@@ -613,8 +619,8 @@ public class GameCamera : MonoBehaviour
 				{
 					OutSM_callback ();
 					OutSM_callback =  null;
-					bisSmooth = false; 
 				}
+				bisSmooth = false;
 
 				cameraTarget = CameraTargetFormula(OutSMEnd);
 				FixCenterSize ();
@@ -638,6 +644,7 @@ public class GameCamera : MonoBehaviour
 		FovBegin = begin;
 		FovEnd = end;
 		FovTime = time;
+		FovVelocity = 0;
 		bisSmFov = true;
 	}
 

@@ -190,6 +190,7 @@ public class GameObjectWraper : MonoBehaviour
         if (w == null)
         {
             w = go.AddComponent<GameObjectWraper>();
+            w.tran = go.transform;
         }
 
         return w;

@@ -126,6 +126,8 @@ public class LayerMover : MonoBehaviour
 
 		if (Input.GetMouseButtonUp (0)) {
 			if (NGUIManager.IsMouseOverUI) {
+				mouseState = 0;
+				startX = 0;
 				return;
 			}
 			if (mouseState == 1) {

@@ -38,6 +38,10 @@ public class RT3DModelShow : MonoBehaviour
             return;
         }
         _usecb = use_cb;
+        if (rt != null)
+        {
+            rt.Release();
+        }
         rt = new RenderTexture(rtw, rth, 24, RenderTextureFormat.ARGB32);
         if (_camera == null)
         {
@@ -134,6 +138,7 @@ public class RT3DModelShow : MonoBehaviour
         }
         if (_camera != null)
         {
+            rt.Release();
             DestroyImmediate(_camera.gameObject);
         }
     }

@@ -72,6 +72,10 @@ public static class Rt3DModel
             }
 
         }
+        if (type > rtCameraObj.Count + 1)
+        {
+            return;
+        }
 
 
         RenderTexture tex = new RenderTexture(rtw, rth, 24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.sRGB);
@@ -137,17 +141,15 @@ public static class Rt3DModel
         }
         camera.orthographicSize = 1;
         camera.backgroundColor = new Color(0, 0, 0, 0);
-
-        GameObject.Destroy(rtModelBack.lookTarget);
     }
 
     #region 摄像机对象
     public static GameObject Get_CameraObj(Vector3 point, float fov, float clpnear, float clpfar, int type, int rtw, int rth, bool bis_ort)
     {
-        RtCameraManager rtModelBack = GetRTCameraObj(type);
-
-
         CreateCameraGameObject(point, fov, clpnear, clpfar, type, rtw, rth, bis_ort);
+
+
+        RtCameraManager rtModelBack = GetRTCameraObj(type);
 
 
         return rtModelBack.cameraObject;
@@ -192,7 +194,12 @@ public static class Rt3DModel
         for (int i = 0; i < rtCameraObj.Count; i++)
         {
             RtCameraManager rtModelBack = rtCameraObj[i] as RtCameraManager;
+            if (rtModelBack.cameraObject != null)
+            {
+                rtModelBack.cameraObject.GetComponent<Camera>().targetTexture.Release();
+            }
             GameObject.Destroy(rtModelBack.cameraObject);
+            GameObject.Destroy(rtModelBack.lookTarget);
             rtModelBack.cameraObject = null;
         }
         rtCameraObj.Clear();
@@ -223,6 +230,7 @@ public static class Rt3DModel
         if (rtModelBack.cameraObject == null)
         {
             Get_CameraObj(new Vector3(0, 3.9f, -27.5f), 11f, 15f, 100f, type, 512, 512, false);
+            rtModelBack = GetRTCameraObj(type);
         }
 
         Camera camera = rtModelBack.cameraObject.GetComponent<Camera>();

@@ -105,6 +105,31 @@ public class CameraTests : WorldEnv
 	}
 
 	[Fact]
+	public void AMoveWithoutCallbackEndsAndCentringWithNoGroundAheadStaysPut()
+	{
+		Load();
+		LuaTest.Run("CameraWraper.CenterFollow(4, 0, 4, 0.05, 'Ground')");
+		Frames(40);
+		Near(new Vector3(4, 20, -16), CamPos());
+		Finger(TouchPhase.Moved, new Vector2(640, 360)); Frames(1);
+		Finger(TouchPhase.Moved, new Vector2(640, 300)); Frames(1);
+		Assert.True(CamPos().z > -15.9f);
+		Input.SetTouches(); Input.SetMouseButton(0, false, Vector3.zero); Frames(30);
+
+		Object.Destroy(GameObject.Find("ground")); Frames(1);
+		var at = CamPos();
+		LuaTest.Run("CameraWraper.CameraCenter(5, 0, 5)");
+		Near(at, CamPos());
+		foreach (var layer in new[] { "nil", "'Ground'" })
+		{
+			LuaTest.Run("done = nil; CameraWraper.SMCameraCenter(5, 0, 5, 0.05, function() done = true end, " + layer + ")");
+			Frames(10);
+			Assert.Equal(true, Lua("done"));
+			Near(at, CamPos());
+		}
+	}
+
+	[Fact]
 	public void J42_OrbitCamerasFollowOrbitZoomShakeAndHide()
 	{
 		Boot();

@@ -171,4 +171,14 @@ public class TouchTests : WorldEnv
 		LuaTest.Run("b:PlayAnim('open')");
 		Assert.True(box.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("open"));
 	}
+
+	[Fact]
+	public void AHandleOnAnInactiveObjectMovesIt()
+	{
+		Boot();
+		var slot = Place("crate\n  slot active=false\n").transform.Find("slot");
+		LuaTest.Run("s = GameObjectWraper.Find('crate'):FindChild('slot'); s:SetPos(1, 2, 3); s:SetRotate(0, 90, 0)");
+		Assert.Equal(new Vector3(1, 2, 3), slot.position);
+		Assert.Equal(90f, slot.eulerAngles.y, 3);
+	}
 }

@@ -87,4 +87,27 @@ NGUIWraper.DelShowEffect(1)");
 		Assert.True(rtc.cameraObject == null);
 		Assert.True(GameObject.Find("_S3DContent_1") == null);
 	}
+
+	[Fact]
+	public void Rt3DModelSlotsComeInOrderKeepTheirTargetAndAreMadeAgainWhole()
+	{
+		Bundle("ngui", "ngui_root", Root);
+		Boot();
+		Rt3DModel.AddActor(null, Vector3.zero, 40, 0.3f, 60, 2, 64, 64, false);
+		Assert.True(GameObject.Find("_S3DContent_2") == null);
+		var first = Rt3DModel.Get_CameraObj(Vector3.zero, 40, 0.3f, 60, 1, 64, 64, false);
+		Frames(1);
+		LuaTest.Run("NGUIWraper.MoveTarget(1, 0, 0, 1)");
+		var look = Rt3DModel.GetRTCameraObj(1).lookTarget;
+		Assert.True(look != null);
+		Assert.Equal(new Vector3(1, 0, 0), look.transform.position);
+		var again = Rt3DModel.Get_CameraObj(Vector3.zero, 40, 0.3f, 60, 1, 64, 64, false);
+		Frames(1);
+		Assert.True(first == null && look == null);
+		Assert.NotNull(again.GetComponent<Camera>());
+		Object.Destroy(again); Frames(1);
+		LuaTest.Run("NGUIWraper.SetOrthographicSize(2.5, 1)");
+		Assert.Equal(2.5f, Rt3DModel.GetRTCameraObj(1).cameraObject.GetComponent<Camera>().orthographicSize);
+		LuaTest.Run("NGUIWraper.S3DRelease()");
+	}
 }
