@@ -141,6 +141,9 @@ public static class Rt3DModel
         }
         camera.orthographicSize = 1;
         camera.backgroundColor = new Color(0, 0, 0, 0);
+
+        GameObject.Destroy(rtModelBack.lookTarget.GetComponent<Renderer>());
+        GameObject.Destroy(rtModelBack.lookTarget.GetComponent<Collider>());
     }
 
     #region 摄像机对象
