@@ -44,7 +44,7 @@ public class FruitsScript : MonoBehaviour {
     [ContextMenu("Replay")]
     public void Play()
     {
-        if (ItemList.Count <= 0)
+        if (ItemList.Count <= 0 || DurationList.Count <= 0)
             return;
         count = 0;
         Duration = DurationList[count];

@@ -56,7 +56,8 @@ public class MonsterHp : MonoBehaviour
 
     public static void ReleaseRes()
     {
-        GameObject.Destroy(resMonsterHpbar);
+        // A loaded prefab cannot be destroyed: dropping it lets the next UnloadUnusedAssets free it.
+        resMonsterHpbar = null;
     }
 
 

@@ -25,7 +25,7 @@ public class MonsterHurtHp : MonoBehaviour
 
 
         BindActor bmp = null ;
-        bmp = actor.GetComponent<BindActor>();
+        bmp = ui.GetComponent<BindActor>();
         if (bmp == null)
         {
             bmp = ui.AddComponent<BindActor>();

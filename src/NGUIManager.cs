@@ -321,7 +321,7 @@ public class NGUIManager : MonoBehaviour
             NGUIManager.SetParent(parent, obj);
         }
         UpdateItemSort(parent);
-        return false;
+        return true;
     }
 
     /// <summary>
@@ -517,11 +517,12 @@ public class NGUIManager : MonoBehaviour
         {
             if (string.IsNullOrEmpty(www.error))
             {
-                if (www.texture != null)
+                Texture2D tex = www.texture;
+                if (tex != null)
                 {
                     texture.material = null;
                     texture.MarkAsChanged();
-                    texture.mainTexture = www.texture;
+                    texture.mainTexture = tex;
                     texture.MakePixelPerfect();
                 }
                 else
@@ -534,6 +535,7 @@ public class NGUIManager : MonoBehaviour
                 TDDebug.Error(www.error);
             }
         }
+        www.Dispose();
     }
 
     /// <summary>

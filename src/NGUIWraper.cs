@@ -321,10 +321,10 @@ public class NGUIWraper
     }
     public NGUIWraper GetParent()
     {
-        GameObject parent= go.transform.parent.gameObject;
+        Transform parent= go.transform.parent;
         if (parent != null)
         {
-            return GetWraper(parent);
+            return GetWraper(parent.gameObject);
         }
         return null;
     }
@@ -484,6 +484,9 @@ public class NGUIWraper
 
         Vector2 item_size;
         int childlistcount=0;
+		if (index < 0) {
+			index = 0;
+		}
         if (grid == null)
         {
             table = go.GetComponent<UITable>();
@@ -529,9 +532,6 @@ public class NGUIWraper
 
             item_size = new Vector2(grid.cellWidth, grid.cellHeight);
         }
-		if (index < 0) {
-			index = 0;
-		}
 		
         if (scrollview != null && child!=null)
         {
@@ -2614,8 +2614,8 @@ public class NGUIWraper
             UISlider slider = go.GetComponent<UISlider>();
             if (slider!=null)
             {
-                bar.onChange.Clear();
-                EventDelegate.Add(bar.onChange, OnChange);
+                slider.onChange.Clear();
+                EventDelegate.Add(slider.onChange, OnChange);
                 this.valuechangedcb = cb;
             }
         }
@@ -2984,6 +2984,7 @@ public class NGUIWraper
         if (panel==null)
         {
             Debug.LogError("UIPanel is nil");    
+            return 0;
         }
 
         return panel.depth;

@@ -43,6 +43,7 @@ public class RichTextConstructor : MonoBehaviour {
     {
         color_markstr = string.Empty;
         url_markstr = string.Empty;
+        lastcolor = string.Empty;
         if (tran == null)
         {
             Start();
@@ -149,6 +150,7 @@ public class RichTextConstructor : MonoBehaviour {
 
     public string GetLastColorMark(string txt, int pos)
     {
+        txt = txt.Substring(0, pos);
         int endMarkPos = txt.LastIndexOf("[-]", pos);
         System.Text.RegularExpressions.Regex re = new System.Text.RegularExpressions.Regex(@"\[[0-9a-fA-F]{6,6}\]");
 		if (re.IsMatch(txt))
@@ -165,9 +167,16 @@ public class RichTextConstructor : MonoBehaviour {
 			}
 			else
 			{
-				int prelast = matches.Count-2;
-				if (prelast >= 0)
-					return matches[prelast].Value;
+				// Each [-] closes the colour opened last: walking back, the first colour left unclosed is still open.
+				int closed = 0;
+				var marks = System.Text.RegularExpressions.Regex.Matches(txt, @"\[[0-9a-fA-F]{6,6}\]|\[-\]");
+				for (int prelast = marks.Count-1; prelast >= 0; prelast--)
+				{
+					if (marks[prelast].Value == "[-]")
+						closed++;
+					else if (closed-- == 0)
+						return marks[prelast].Value;
+				}
 			}
 		}
         return string.Empty;

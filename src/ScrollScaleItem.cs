@@ -71,6 +71,8 @@ public class ScrollScaleItem : MonoBehaviour {
 
 		sview.panel.SetDirty();
 
+		if (thisTran == null)
+			return;
 		thisTran.localScale = new Vector3(maxscale, maxscale, 1);
 		thisTran.transform.gameObject.GetComponent<UIPanel>().depth = (int)maxdepth;
 

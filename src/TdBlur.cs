@@ -50,7 +50,7 @@ public class TdBlur : PostEffectsBase
 
 	public void OnRenderImage(RenderTexture source, RenderTexture destination)
 	{
-		if (!RunOnce)
+		if (!RunOnce || memrt.width != source.width >> downsample || memrt.height != source.height >> downsample)
 		{
 			if(CheckResources() == false)
 			{
@@ -66,6 +66,8 @@ public class TdBlur : PostEffectsBase
 			int rtW = source.width >> downsample;
 			int rtH = source.height >> downsample;
 
+			if (memrt != null)
+				RenderTexture.ReleaseTemporary(memrt);
 			memrt = RenderTexture.GetTemporary(rtW, rtH, 0, source.format);
 			memrt.filterMode = FilterMode.Bilinear;
 
@@ -138,6 +140,7 @@ public class TdBlur : PostEffectsBase
 		}
 		
 		blurCamera.enabled = false;
+		RunOnce = false;
 	}
 
 	public void OnDestroy()

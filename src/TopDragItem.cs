@@ -163,8 +163,11 @@ public class TopDragItem : MonoBehaviour
 
 				// The placeholder takes the new index so the grid opens a gap where the dragged
 				// item will land.
-				TopDragItem item_other = clone_go.GetComponent<TopDragItem>();
-				item_other.Index = Index;
+				if (clone_go != null)
+				{
+					TopDragItem item_other = clone_go.GetComponent<TopDragItem>();
+					item_other.Index = Index;
+				}
 
                 // Reorder within the table
                 if (grid != null)

@@ -27,7 +27,10 @@ game layer=UI
     I2
       +UIWidget
       +BoxCollider size=100,100,0
-      +TopDragItem";
+      +TopDragItem
+  Idle
+    +FruitsScript ItemList=@game/Idle/G0
+    G0 active=false";
 
 	[Fact]
 	public void FruitMachineStopsWhereToldAndDragsReorderTheList()
@@ -61,6 +64,7 @@ game:Find('I0'):SetOnDargTopItem(function() dropped = game:Find('I0'):GetTopDrag
 		Assert.True(f2.activeSelf && !f0.activeSelf && !f1.activeSelf);
 		Frames(10);
 		Assert.Equal(1.0, LuaTest.Get("ended"));
+		LuaTest.Run("game:Find('Idle'):PlayFruits()");
 
 		var got = (LuaTable)LuaTest.Get("got");
 		Assert.Equal("a", got["I0"]);

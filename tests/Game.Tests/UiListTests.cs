@@ -134,5 +134,7 @@ end");
 		var rows = Go("lists/Wrap/Rows").transform;
 		Assert.Equal(new[] { true, true, false, false }, Enumerable.Range(0, 4).Select(i => rows.GetChild(i).gameObject.activeSelf));
 		Assert.Equal(50f, Go("lists/Wrap").transform.localPosition.y, 1);
+		Assert.True(NGUIManager.CloneChild(grid.gameObject, "Item", 2));
+		Assert.Equal(3, grid.childCount);
 	}
 }

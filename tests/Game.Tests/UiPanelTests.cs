@@ -1,3 +1,4 @@
+using System.Linq;
 using SLua;
 using UnityEngine;
 using Xunit;
@@ -108,5 +109,36 @@ end");
 		Frames(1);
 		Assert.True(oldRoot == null);
 		Assert.Same(NGUIManager.RootUI.transform, Go("pop").transform.parent);
+	}
+
+	// The blurred frame is taken again when the blur opens again or the screen size changes.
+	[Fact]
+	public void BlurIsTakenAgainAfterReopenOrResize()
+	{
+		Bundle("ngui", "ngui_root", Root);
+		Bundle("ngui", "blur", Blur);
+		Boot("function main() NGUIWraper.Load('blur', function(w) blur = w end) end");
+		Until("blur");
+		var effect = Go("blur").GetComponent<TdBlur>();
+		var dst = new RenderTexture(4, 4, 0);
+		System.Func<int, Color, Color> frame = (size, c) =>
+		{
+			var t = new Texture2D(size, size);
+			t.SetPixels(Enumerable.Repeat(c, size * size).ToArray());
+			var src = new RenderTexture(size, size, 0);
+			Graphics.Blit(t, src);
+			effect.OnRenderImage(src, dst);
+			RenderTexture.active = dst;
+			var read = new Texture2D(1, 1);
+			read.ReadPixels(new Rect(0, 0, 1, 1), 0, 0);
+			return read.GetPixel(0, 0);
+		};
+		LuaTest.Run("blur:Show()");
+		Assert.Equal(Color.red, frame(4, Color.red));
+		Assert.Equal(Color.red, frame(4, Color.blue));
+		LuaTest.Run("blur:Hide() blur:Show()");
+		Assert.Equal(Color.blue, frame(4, Color.blue));
+		Assert.Equal(Color.green, frame(8, Color.green));
+		RenderTexture.active = null;
 	}
 }

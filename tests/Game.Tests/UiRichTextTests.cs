@@ -70,11 +70,16 @@ end");
 		Assert.Equal(new[] { "[00ff00]ab", "[00ff00]cd|[00ff00][url=http://a.b][u]site[/u][/url]" }, Rows().Take(2));
 		Tap(OnScreen(rich.GetChild(2).GetChild(3).gameObject));
 		LuaTest.Run("rich:SetRichText('[url=go_shop]shop[/url] now')");
-		Assert.Equal(new[] { "[00ff00][url=go_shop]shop[/url]|[00ff00] now" }, Rows());
+		Assert.Equal(new[] { "[url=go_shop]shop[/url]| now" }, Rows());
 		Tap(OnScreen(rich.GetChild(1).GetChild(2).gameObject));
 		Debug.logged -= log;
 		Assert.Equal(new[] { "Application.OpenURL http://a.b" }, opened);
 		Assert.Equal(2.0, LuaTest.Get("shop"));
+		// A colour after a link stays after it; a colour closed in its line does not go on to the next.
+		LuaTest.Run("rich:SetRichText('ab[url=go_shop]s[/url][ff0000]r\\n[ff0000]a[-]b[00ff00]c[-]\\nd')");
+		Assert.Equal(new[] { "ab|[url=go_shop]s[/url]|[ff0000]r", "[ff0000][ff0000]a[-]b[00ff00]c[-]", "[ff0000]d" }, Rows());
+		LuaTest.Run("rich:SetRichText('[ff0000]a[-]b[00ff00]c[-]\\nd')");
+		Assert.Equal(new[] { "[ff0000]a[-]b[00ff00]c[-]", "d" }, Rows());
 		Assert.Empty(Errors);
 	}
 }
