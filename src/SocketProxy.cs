@@ -318,12 +318,12 @@ public class SocketProxy
         {
             return string.Empty;
         }
-        var num = json.LastIndexOf("mi\":");
-        if (num == -1)
+        var index = json.LastIndexOf("mi\":");
+        if (index == -1)
         {
             return string.Empty;
         }
-        string message_id = json.Substring(num + 4, Math.Min(6, json.Length - num - 4));
+        string message_id = json.Substring(index + 4, Math.Min(6, json.Length - index - 4));
         return message_id;
     }
 
