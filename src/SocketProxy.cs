@@ -512,15 +512,14 @@ public class SocketProxy
             {
                 break;
             }
-            int length = packLen;
-            if (length > 0)
+            if (packLen > 0)
             {
-                byte[] recvBuffer1 = new byte[length];
-                if (!recvBuffer.PopData(ref recvBuffer1, length))
+                byte[] packBuf = new byte[packLen];
+                if (!recvBuffer.PopData(ref packBuf, packLen))
                 {
                     break;
                 }
-                ReadBuffer readBuffer = new ReadBuffer(recvBuffer1);
+                ReadBuffer readBuffer = new ReadBuffer(packBuf);
                 string _Rece = AESDecrypt(readBuffer.ReadByte());
 				if(GameMain.IsDebug())
 				{
