@@ -35,9 +35,8 @@ public class WriteBuffer
         index += len;
     }
 
-    public void WriteByte(byte[] s)
+    public void WriteByte(byte[] bytes)
     {
-        byte[] bytes = s;
         int len = bytes.Length;
         WriteInt(len);
         Buffer.BlockCopy(bytes, 0, buffer, index, len);
