@@ -89,12 +89,12 @@ public class JsonLua
         {
             LuaDLL.lua_newtable(state.L);
             Dictionary<string, object> dict = obj as Dictionary<string, object>;
-            foreach (var table in dict)
+            foreach (var pair in dict)
             {
                 // The key and then the value sit above the new table, so settable at -3 stores the
                 // pair in it and pops both.
-                LuaDLL.lua_pushstring(state.L, table.Key);
-                Parse(table.Value);
+                LuaDLL.lua_pushstring(state.L, pair.Key);
+                Parse(pair.Value);
                 LuaDLL.lua_settable(state.L, -3);
             }
         }
