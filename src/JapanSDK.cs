@@ -89,7 +89,7 @@ public class JapanSDK : BaseSDK{
     Texture2D result=new Texture2D(targetWidth,targetHeight,source.format,false);
     for(int i=0;i<result.height;++i) {
       for(int j=0;j<result.width;++j) {
-        Color newColor=source.GetPixelBilinear((float)j/(float)result.width,(float)i/(float)result.height);
+        Color newColor=source.GetPixelBilinear((float)j/result.width,(float)i/result.height);
         result.SetPixel(j,i,newColor);
       }
     }
