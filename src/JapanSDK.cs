@@ -122,9 +122,9 @@ public class JapanSDK : BaseSDK{
 
   public void LoginCompleteWithCompose(TwitterSession session)
   {
-    string end = "file://" + Application.persistentDataPath + "/" + this.filename;
-    Debug.Log ("LoginCompleteWithCompose" + end);
-    Twitter.Compose(session, end, content, new String[] {tag},
+    string imageUri = "file://" + Application.persistentDataPath + "/" + this.filename;
+    Debug.Log ("LoginCompleteWithCompose" + imageUri);
+    Twitter.Compose(session, imageUri, content, new String[] {tag},
       (string tweetId) => {
         SLua.LuaFunction func = LuaManager.luaState["OnJapanSdkTwitterShareSuccess"] as SLua.LuaFunction;
         func.call(tweetId);
