@@ -4,7 +4,7 @@
  * persistent GameObject, attaches a JapanSDK component as the shared sdk and initialises it. Every
  * other static member reads that field, so a call made before Init throws a
  * NullReferenceException. Values returned by the component come back unchanged. The logout flag,
- * the SDK name and the channel id are answered here without touching the component.
+ * the SDK name and the SDK channel id are answered here without touching the component.
  */
 using System;
 using UnityEngine;
