@@ -634,7 +634,7 @@ public class ActorWraper
         Vector3 dv = tran.forward;
         float angle = Vector2.Angle(new Vector2(ev.x,ev.z),new Vector2(dv.x,dv.z));
 
-        float eAngle = Convert.ToSingle(Mathf.Atan2(enemyRadius,dis)*180/Mathf.PI);
+        float eAngle = Mathf.Atan2(enemyRadius,dis)*180/Mathf.PI;
 
         if(angle <= eAngle + sAngle)
             ret = true;

@@ -24,7 +24,7 @@ public class ClickEffect : MonoBehaviour
 		if(prefab != null)
 		{
 			eff_info eff = new eff_info();
-			eff.go = Object.Instantiate(prefab) as GameObject;
+			eff.go = Object.Instantiate(prefab);
 			NGUIManager.SetParent(this.gameObject,eff.go);
 			eff.go.transform.localPosition = new Vector3(x,y,z);
 

@@ -61,7 +61,7 @@ public class GameEffectManager : MonoBehaviour
 		sript.name = url;
 		AssetBundleManage.GetInstance().Load(AssetBundleManage.BundleType.EFFECT, url, true, false,false, null, (a_go) =>
 		{
-			GameObject cgo = a_go == null ? null : GameObject.Instantiate(a_go) as GameObject;
+			GameObject cgo = a_go == null ? null : GameObject.Instantiate(a_go);
 			if (cgo != null)
 				cgo.name = evo.SourceName;
 			CallBackProcess(cgo, base_go);
