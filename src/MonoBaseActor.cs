@@ -369,15 +369,15 @@ public class MonoBaseActor : MonoBehaviour {
         // seconds have passed, the saved position is restored exactly.
         if (isVibrate)
         {
-            base.transform.localPosition -= deltaPos;
+            transform.localPosition -= deltaPos;
             deltaPos = Random.insideUnitCircle / 10;
             deltaPos.z = deltaPos.y;
             deltaPos.y = 0;
-            base.transform.localPosition += deltaPos; 
+            transform.localPosition += deltaPos; 
             if (Time.realtimeSinceStartup - startVibrate >= distVibrate)
             {
                 isVibrate = false;
-                base.transform.localPosition = preVibrateV3;
+                transform.localPosition = preVibrateV3;
             }
         }
     }
@@ -737,7 +737,7 @@ public class MonoBaseActor : MonoBehaviour {
         }
 
         startVibrate = Time.realtimeSinceStartup;
-        preVibrateV3 = base.transform.localPosition;
+        preVibrateV3 = transform.localPosition;
         isVibrate = true;
     }
 
@@ -775,9 +775,9 @@ public class MonoBaseActor : MonoBehaviour {
     /// </summary>
     public float GetHeight() {
         float h = 20;
-        hei_origin.x = base.transform.position.x;
+        hei_origin.x = transform.position.x;
         hei_origin.y = 100;
-        hei_origin.z = base.transform.position.z;
+        hei_origin.z = transform.position.z;
         height_ray.origin = hei_origin;
         height_ray.direction = Vector3.down;
 
