@@ -543,8 +543,7 @@ public class ActorWraper
         {
             return;
         }
-        var actor = (_mba as MonoBaseMonster);
-        actor.rcb = callback;
+        (_mba as MonoBaseMonster).rcb = callback;
     }
 
     public GameObjectWraper GetGameObject()

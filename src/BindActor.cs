@@ -24,7 +24,6 @@ class BindActor : MonoBehaviour {
 
 	void Start () {
 		
-		GameObject uiroot = GameObject.Find("ngui_root");
 		uiCamera = UICamera.mainCamera;
 		regionCamera = Camera.main;
 		

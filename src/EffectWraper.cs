@@ -132,8 +132,7 @@ public class EffectWraper : MonoBehaviour
     {
         if (Be == null)
             return;
-        Vector3 v3 = new Vector3(x, y, z);
-        transform.position = v3;
+        transform.position = new Vector3(x, y, z);
     }
     public void SetAngles(float x, float y, float z) {
         transform.localEulerAngles = new Vector3(x, y, z);
@@ -142,8 +141,7 @@ public class EffectWraper : MonoBehaviour
     {
         if (Be == null)
             return;
-        Vector3 v3 = new Vector3(x, y, z);
-        transform.localPosition = v3;
+        transform.localPosition = new Vector3(x, y, z);
     }
     public void PreInfo(float para1, float para2, float para3)
     {

@@ -52,7 +52,6 @@ public class GameEffectManager : MonoBehaviour
 	public GameObject Create(EffectVO evo)
 	{
 		GameObject base_go = new GameObject(evo.SourceName);
-		int _type = evo.EffectType;
 		string url = evo.SourceName;
 		// The behaviour and EffectInfo are set before loading, so the caller can parent or move
 		// the holder before Play runs.
@@ -137,13 +136,11 @@ public class GameEffectManager : MonoBehaviour
 		GameObject effectGo = cgo;
 
 		effectGo.SetActive(true);
-		Transform sprite_trans = effectGo.transform;
-		sprite_trans.SetParent(base_go.transform, false);
+		effectGo.transform.SetParent(base_go.transform, false);
 
 		BaseEffect eff = base_go.GetComponent<BaseEffect>();
 
 		effectGo.tag = "Effect";
-		Transform signTransform = base_go.transform.GetChild(0);
 
 		// Play runs only after the instance is a child, since behaviours such as EffectLink look
 		// up its child objects.
