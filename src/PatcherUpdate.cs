@@ -245,9 +245,7 @@ public class PatcherUpdate : MonoBehaviour
     {
         set
         {
-            string str = string.Empty;
-            str = "and";
-            _ServerRootUrl = value + "/" + str;
+            _ServerRootUrl = value + "/and";
         }
 
         get
