@@ -115,8 +115,7 @@ public class AssetBundleManage:MonoBehaviour {
 
         public UnityEngine.Object GetAsset(string assetName) {
             if (asset == null && this.assetBundle != null) {
-                var o = assetBundle.LoadAsset<UnityEngine.Object>(assetName);
-                asset = o;
+                asset = assetBundle.LoadAsset<UnityEngine.Object>(assetName);
                 return asset;
             } else if (asset.name == assetName){
                 return asset;
@@ -569,7 +568,6 @@ public class AssetBundleManage:MonoBehaviour {
                 cache.Release();
             }
         }
-        url = string.Empty;
         url = GetPlatformFilePath(assetName + GameMain.res_suffix, Type);
         if (CacheAssetBundle.ContainsKey(url)) {
             CacheRef cache = CacheAssetBundle[url];
