@@ -37,8 +37,7 @@ namespace Codes
             {
                 res.Append(data[i].ToString("x2"));
             }
-            string ret = res.ToString();
-            return ret;
+            return res.ToString();
         }
 
         /// <summary>
@@ -106,10 +105,10 @@ namespace Codes
         {
             StringBuilder str = new StringBuilder();
             str.Append(Application.streamingAssetsPath).Append("/").Append(filename);
-            string writepath = str.ToString();
+            string packagepath = str.ToString();
             // Only File.Exists is used, so the result is whatever the local file system reports
             // for the StreamingAssets path.
-            if (File.Exists(writepath))
+            if (File.Exists(packagepath))
             {
                 return true;
             }
@@ -203,9 +202,9 @@ namespace Codes
                     }
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                TDDebug.Warn("创建目录异常:" + ex1.ToString());
+                TDDebug.Warn("创建目录异常:" + ex.ToString());
             }
             // The result is read from the disk rather than from the steps above, so a logged
             // exception still returns true if the folder exists.
