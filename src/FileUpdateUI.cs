@@ -108,7 +108,7 @@ public class FileUpdateUI : MonoBehaviour
     {
         prog_slider.gameObject.SetActive(true);
         ProgUI.SetActive(true);
-        prog_slider.value = (float)Count / (float)MaxCount;
+        prog_slider.value = (float)Count / MaxCount;
         string progressStrInt = System.Convert.ToInt32(prog_slider.value * 100f).ToString();
         prog_text.gameObject.SetActive(true);
 
@@ -120,7 +120,7 @@ public class FileUpdateUI : MonoBehaviour
     {
         prog_slider.gameObject.SetActive(true);
         ProgUI.SetActive(true);
-        prog_slider.value = (float)Count / (float)MaxCount;
+        prog_slider.value = (float)Count / MaxCount;
         string progressStrInt = System.Convert.ToInt32(prog_slider.value * 100f).ToString();
         prog_text.gameObject.SetActive(true);
 

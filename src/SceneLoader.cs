@@ -165,7 +165,7 @@ public class SceneLoader : MonoBehaviour
             GameObject.DontDestroyOnLoad(go);
             GameObject.DontDestroyOnLoad(_instance.gameObject);
         }
-        return _instance; ;
+        return _instance;
     }
 
     public static SceneLoader GetInstance()
