@@ -58,17 +58,17 @@ public class CameraWraper
 
         if (camera != null)
         {
-            Camera chidCaceraCamera = camera.transform.Find("child_camaera").GetComponent<Camera>();
-            chidCaceraCamera.transform.localPosition = new Vector3(0, 0, 0);
+            Camera childCamera = camera.transform.Find("child_camaera").GetComponent<Camera>();
+            childCamera.transform.localPosition = new Vector3(0, 0, 0);
 
             float screenx = Screen.width / 2;
             float screeny = Screen.height / 2;
-            Vector3 screenPos =  chidCaceraCamera.WorldToScreenPoint(pos);
+            Vector3 screenPos =  childCamera.WorldToScreenPoint(pos);
 
             float x = (screenPos.x - screenx) * 36.6f / Screen.width ;
             float y = (screenPos.y - screeny) * 23.9f / Screen.height;
 
-            chidCaceraCamera.transform.localPosition = new Vector3(x, y, 20);
+            childCamera.transform.localPosition = new Vector3(x, y, 20);
         }
     }
 

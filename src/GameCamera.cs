@@ -351,19 +351,19 @@ public class GameCamera : MonoBehaviour
 
 	public static void ToCartesian(float rotX, float rotZ, out Vector3 dir) 
 	{
-		float TemporaryRotZ = Mathf.Sin(rotZ);
+		float sinZ = Mathf.Sin(rotZ);
 
-		float TemporaryRotZSin = Mathf.Cos(rotZ);
+		float cosZ = Mathf.Cos(rotZ);
 
-		float TemporaryRotX = Mathf.Sin(rotX);
+		float sinX = Mathf.Sin(rotX);
 
-		float TemporaryRotXSin = Mathf.Cos(rotX);
+		float cosX = Mathf.Cos(rotX);
 
-		dir.x = TemporaryRotX * TemporaryRotZSin;
+		dir.x = sinX * cosZ;
 
-		dir.y = TemporaryRotZ;
+		dir.y = sinZ;
 
-		dir.z = TemporaryRotXSin * TemporaryRotZSin;
+		dir.z = cosX * cosZ;
     }
 
     //更新相机位于目标点的位置

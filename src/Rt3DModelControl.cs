@@ -80,8 +80,8 @@ public static class Rt3DModel
 
         RenderTexture tex = new RenderTexture(rtw, rth, 24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.sRGB);
 
-        string goiName = "_S3DContent_" + type;
-        GameObject cameraObject = new GameObject(goiName);
+        string cameraName = "_S3DContent_" + type;
+        GameObject cameraObject = new GameObject(cameraName);
 
 
         GameObject lookTarget = (GameObject.CreatePrimitive(PrimitiveType.Cube));

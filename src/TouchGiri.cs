@@ -270,8 +270,8 @@ public class TouchGiri : MonoBehaviour {
                 {
                     if (_animator[i].gameObject.activeInHierarchy)
                     {
-                        int ss = Animator.StringToHash(anim_name);
-                        if (_animator[i].HasState(0, ss))
+                        int stateHash = Animator.StringToHash(anim_name);
+                        if (_animator[i].HasState(0, stateHash))
                         {
                             _animator[i].Play(anim_name, 0, 0);
                         }
