@@ -203,7 +203,7 @@ public class LayerMover : MonoBehaviour
 		if (cd != null && cd.CustomStr.Length > 0) {
 			string luafuncname = "city_scene_click";
 			LuaFunction func = LuaManager.luaState [luafuncname] as LuaFunction;
-			if ((LuaVar)func != (LuaVar)null) {
+			if (func != null) {
 				// Pushes the error handler and then the string argument, calls the function, and
 				// restores the stack to its height before pushTry.
 				int top = JsonLua.pushTry (LuaManager.luaState.L);

@@ -84,7 +84,7 @@ public static class Rt3DModel
         GameObject cameraObject = new GameObject(cameraName);
 
 
-        GameObject lookTarget = (GameObject.CreatePrimitive(PrimitiveType.Cube));
+        GameObject lookTarget = GameObject.CreatePrimitive(PrimitiveType.Cube);
 
         if (type > rtCameraObj.Count)
         {
@@ -102,27 +102,27 @@ public static class Rt3DModel
         camera = rtModelBack.cameraObject.AddComponent<Camera>();
         if (type == 1)
         {
-            camera.cullingMask = LayerMask.GetMask(new string[] { "Actor2" });
+            camera.cullingMask = LayerMask.GetMask("Actor2");
         }
         else if (type == 2)
         {
 
-            camera.cullingMask = LayerMask.GetMask(new string[] { "Actor3" });
+            camera.cullingMask = LayerMask.GetMask("Actor3");
         }
         else if (type == 3)
         {
 
-            camera.cullingMask = LayerMask.GetMask(new string[] { "Actor4" });
+            camera.cullingMask = LayerMask.GetMask("Actor4");
         }
         else if (type == 4)
         {
 
-            camera.cullingMask = LayerMask.GetMask(new string[] { "Actor5" });
+            camera.cullingMask = LayerMask.GetMask("Actor5");
         }
         else if (type == 5)
         {
 
-            camera.cullingMask = LayerMask.GetMask(new string[] { "Actor6" });
+            camera.cullingMask = LayerMask.GetMask("Actor6");
         }
         camera.targetTexture = tex;
         camera.depth = -1;
