@@ -207,7 +207,7 @@ public class CameraManager : MonoBehaviour
                 DontDestroyOnLoad(go);
                 _inst.main = go.AddComponent<Camera>();
                 _inst.main.tag = "MainCamera";
-                _inst.main.cullingMask = (int)Mathf.Pow(2.0f, 27.0f);
+                _inst.main.cullingMask = (int)Mathf.Pow(2.0f, Layers.NGUI);
                 _inst.main.cullingMask = ~_inst.main.cullingMask;
             }
             else
