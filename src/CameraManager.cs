@@ -542,8 +542,6 @@ public class CameraManager : MonoBehaviour
     {
         if (bScreenShot)
         {
-            int width = Screen.width;
-            int height = Screen.height;
             if (CameraManager.GetInstance().main.targetTexture == null)
             {
                 CameraManager.GetInstance().main.targetTexture = screenTex;

@@ -95,33 +95,28 @@ public class CameraWraper
 
     public static void InitCamreaFOV(float fov)
     {
-        GameCamera g = GameCamera.GetInstance();
-        g.InitCamreaFOV(fov);
+        GameCamera.GetInstance().InitCamreaFOV(fov);
 
     }
 
     public static void InitPos(float x, float y, float z)
     {
-        Vector3 p = new Vector3(x, y, z);
-        GameCamera.InitPos(p);
+        GameCamera.InitPos(new Vector3(x, y, z));
     }
 
     public static void InitRoat(float x, float y, float z)
     {
-        Vector3 p = new Vector3(x, y, z);
-        GameCamera.InitRoat(p);
+        GameCamera.InitRoat(new Vector3(x, y, z));
     }
 
     public static void Initclamp(float x, float y)
     {
-        Vector2 p = new Vector2(x, y);
-        GameCamera.GetInstance().Initclamp(p);
+        GameCamera.GetInstance().Initclamp(new Vector2(x, y));
     }
 
     public static void CenterPos(float x, float y)
     {
-        Vector2 p = new Vector2(x, y);
-        GameCamera.GetInstance().CenterPos(p);
+        GameCamera.GetInstance().CenterPos(new Vector2(x, y));
     }
 
     public static void SoftBorder(float _softBorder)
@@ -358,8 +353,6 @@ public class CameraWraper
             //当前的镜头位置
             Vector3 currentPos = GameCamera.GetCameraPos();
 
-            float screenx = Screen.width / 2;
-            float screeny = Screen.height / 2;
             Vector3 worldPos = new Vector3(x, y, z); //终点点的世界坐标
 
 
@@ -430,8 +423,7 @@ public class CameraWraper
                 }
             }
             //平滑移动
-            Vector3 targetPos = new Vector3(endPos.x, endPos.y, endPos.z);
-            GameCamera.SetOutSmoothMove(currentPos, targetPos, time);
+            GameCamera.SetOutSmoothMove(currentPos, endPos, time);
             GameCamera.GetInstance().RegSMCallBack(callback);
         }
     }

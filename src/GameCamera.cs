@@ -411,7 +411,6 @@ public class GameCamera : MonoBehaviour
 
             Ray newRay = mainCamera.ScreenPointToRay(mousePosition);
             groundPlane.distance = -0.5f;
-            Vector3 point;
             float dist = 0f;
 
             if (groundPlane.Raycast(newRay, out dist))
@@ -459,7 +458,6 @@ public class GameCamera : MonoBehaviour
 	{
 		Vector2 center = centerPos;
 		Vector2 cl = initclamp;
-		float softborder = softBorder;
 
 		if (cameraTarget.x > center.x + cl.x / 2)
 		{

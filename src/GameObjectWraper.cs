@@ -329,7 +329,6 @@ public class GameObjectWraper : MonoBehaviour
         if (!rect.Contains(point))
         {
             _arrow[0] = 1;
-            float dist = Vector2.Distance(new Vector2(point.x, point.y), new Vector2(cx, cy));
             float angle = Vector2.Angle(new Vector2(0, cy), new Vector2(point.x - cx, point.y - cy));
 
             float oppsiteangle = Vector2.Angle(new Vector2(0, cy), new Vector2(Mathf.Abs(point.x - cx), Mathf.Abs(point.y - cy)));// in degree

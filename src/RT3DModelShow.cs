@@ -49,7 +49,7 @@ public class RT3DModelShow : MonoBehaviour
             GameObject camera = new GameObject(cameraName);
             _camera = camera.AddComponent<Camera>();
         }
-        _camera.gameObject.transform.position = new Vector3(point.x, point.y, point.z);
+        _camera.gameObject.transform.position = point;
         _camera.gameObject.transform.rotation = Quaternion.Euler(6, 0, 0);
 
         // A layer is taken only when this instance holds none, so repeated calls keep the same

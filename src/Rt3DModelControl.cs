@@ -96,7 +96,7 @@ public static class Rt3DModel
         RtCameraManager rtModelBack = GetRTCameraObj(type);
 
 
-        rtModelBack.cameraObject.transform.position = new Vector3(point.x, point.y, point.z);
+        rtModelBack.cameraObject.transform.position = point;
         rtModelBack.cameraObject.transform.rotation = Quaternion.Euler(6f, 0, 0);
 
         camera = rtModelBack.cameraObject.AddComponent<Camera>();
