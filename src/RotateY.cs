@@ -19,7 +19,7 @@ public class RotateY : MonoBehaviour
 		// Rotation speed degrees/second
 		float rotationSpeed = Time.deltaTime * speed;
 		
-		// Rotate camera around the origin of the world
+		// Rotate the object around its own Y axis
         gameObject.transform.Rotate( new Vector3(0.0f,rotationSpeed,0.0f));
 
         Quaternion localQuaternion = gameObject.transform.localRotation;
