@@ -292,7 +292,7 @@ public class SystemWraper
     public static void CaptureCamera(string filename)
     {
         Rect rect = new Rect(0, 0, Screen.width, Screen.height);
-        Camera ca = NGUIManager.RootUI2.GetComponentInChildren<Camera>() as Camera;
+        Camera ca = NGUIManager.RootUI2.GetComponentInChildren<Camera>();
         RenderTexture renderTexture = new RenderTexture((int)rect.width, (int)rect.height, 0);
         ca.targetTexture = renderTexture;
         ca.Render();
@@ -371,12 +371,12 @@ public class SystemWraper
 
     public static int ScreenWidth()
     {
-        return (int)Screen.width;
+        return Screen.width;
     }
 
     public static int ScreenHeight()
     {
-        return (int)Screen.height;
+        return Screen.height;
     }
 
     public static void CompressScreenshotImage(string fileName, int width, int height)
