@@ -30,10 +30,10 @@ public class SystemWraper
     public static string md5(string word)
     {
         var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-        byte[] str = Encoding.Default.GetBytes(word);
-        byte[] newStr = md5.ComputeHash(str); 
+        byte[] bytes = Encoding.Default.GetBytes(word);
+        byte[] hash = md5.ComputeHash(bytes); 
 
-        string resultMD5 = System.BitConverter.ToString(newStr);
+        string resultMD5 = System.BitConverter.ToString(hash);
         return  resultMD5.Replace("-", string.Empty);
     }
 
@@ -192,8 +192,8 @@ public class SystemWraper
         {
             char bc = str[i];
             string sc = bc.ToString();
-            int numBytes = bc;
-            if (numBytes > 0 && numBytes < 255)
+            int code = bc;
+            if (code > 0 && code < 255)
             {
                 builder.Append(sc);
             }
@@ -213,14 +213,13 @@ public class SystemWraper
     public static string GetStringMD5(string str)
     {
         MD5 md5 = new MD5CryptoServiceProvider();
-        byte[] t = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(str));
+        byte[] hash = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(str));
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
-        for (int i = 0; i < t.Length; i++)
+        for (int i = 0; i < hash.Length; i++)
         {
-            sb.Append(t[i].ToString("x2"));
+            sb.Append(hash[i].ToString("x2"));
         }
-        string ret = sb.ToString();
-        return ret;
+        return sb.ToString();
     }
 
     public static void ClearAll()
