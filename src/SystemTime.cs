@@ -52,9 +52,7 @@ public class SystemTime : MonoBehaviour {
     /// <returns></returns>
     public static float[] GetNowTime()
     {
-        DateTime time;
-        time = new DateTime();
-        time = DateTime.Now;
+        DateTime time = DateTime.Now;
 
         float[] timeArray = new float[6] { time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second };
 
@@ -89,17 +87,14 @@ public class SystemTime : MonoBehaviour {
         DateTime durTime = new DateTime(nTimeTab[0], nTimeTab[1], nTimeTab[2], nTimeTab[3], nTimeTab[4], nTimeTab[5]);
 
         DateTime zeroTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
-        long ret = (durTime.Ticks - zeroTime.Ticks) /10000;         //Ticks是100纳秒单位，这里需要毫秒
-
-        return ret;
+        return (durTime.Ticks - zeroTime.Ticks) /10000;         //Ticks是100纳秒单位，这里需要毫秒
     }
 
     
 
     public static DayOfWeek DayOnWeek()
     {
-        DayOfWeek nowday = DateTime.Today.DayOfWeek;
-        return nowday;
+        return DateTime.Today.DayOfWeek;
     }
 
     /// <summary>
@@ -158,9 +153,7 @@ public class SystemTime : MonoBehaviour {
         TimeSpan toNow = new TimeSpan(serverTime);
 
         DateTime serverTime1 = startTime.Add(toNow);
-        DateTime local;
-        local = new DateTime();
-        local = DateTime.Now;
+        DateTime local = DateTime.Now;
 
         TimeSpan LocalToNow = new TimeSpan(local.Ticks);
         TimeSpan serverToNow = new TimeSpan(serverTime1.Ticks);
