@@ -87,7 +87,7 @@ public class SystemTime : MonoBehaviour {
         DateTime durTime = new DateTime(nTimeTab[0], nTimeTab[1], nTimeTab[2], nTimeTab[3], nTimeTab[4], nTimeTab[5]);
 
         DateTime zeroTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
-        return (durTime.Ticks - zeroTime.Ticks) /10000;         //Ticks是100纳秒单位，这里需要毫秒
+        return (durTime.Ticks - zeroTime.Ticks) / TimeSpan.TicksPerMillisecond;         //Ticks是100纳秒单位，这里需要毫秒
     }
 
     
