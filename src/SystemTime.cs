@@ -115,18 +115,18 @@ public class SystemTime : MonoBehaviour {
         DateTime endTime = startTime.Add(endToNow);
 
         //开始时间转换为TimeSpan类型
-        TimeSpan LocalToNow = new TimeSpan(beginTime.Ticks);
+        TimeSpan beginSpan = new TimeSpan(beginTime.Ticks);
         //结束时间转换为TimeSpan类型
-        TimeSpan OldToNow = new TimeSpan(endTime.Ticks);
+        TimeSpan endSpan = new TimeSpan(endTime.Ticks);
 
         //两个时间相减，得到两个时间的时间差
-        TimeSpan temp = LocalToNow.Subtract(OldToNow).Duration();
-        int a = TimeSpan.Compare(LocalToNow, OldToNow);
+        TimeSpan diff = beginSpan.Subtract(endSpan).Duration();
+        int order = TimeSpan.Compare(beginSpan, endSpan);
 
         //返回的值为天，小时，分钟，秒
         float[] timeArray = new float[4];
 
-        if (a >= 0)
+        if (order >= 0)
         {
 
             timeArray[0] = 0;
@@ -137,10 +137,10 @@ public class SystemTime : MonoBehaviour {
         else
         {
 
-            timeArray[0] = temp.Days;
-            timeArray[1] = temp.Hours;
-            timeArray[2] = temp.Minutes;
-            timeArray[3] = temp.Seconds;
+            timeArray[0] = diff.Days;
+            timeArray[1] = diff.Hours;
+            timeArray[2] = diff.Minutes;
+            timeArray[3] = diff.Seconds;
         }
 
         return timeArray;
@@ -152,19 +152,19 @@ public class SystemTime : MonoBehaviour {
         long serverTime = long.Parse(timeStamp + "0000");
         TimeSpan toNow = new TimeSpan(serverTime);
 
-        DateTime serverTime1 = startTime.Add(toNow);
+        DateTime serverDate = startTime.Add(toNow);
         DateTime local = DateTime.Now;
 
         TimeSpan LocalToNow = new TimeSpan(local.Ticks);
-        TimeSpan serverToNow = new TimeSpan(serverTime1.Ticks);
+        TimeSpan serverToNow = new TimeSpan(serverDate.Ticks);
 
 
-        TimeSpan temp = LocalToNow.Subtract(serverToNow).Duration();
-        int a = TimeSpan.Compare(LocalToNow, serverToNow);
+        TimeSpan diff = LocalToNow.Subtract(serverToNow).Duration();
+        int order = TimeSpan.Compare(LocalToNow, serverToNow);
 
         float[] timeArray = new float[4];
 
-        if (a >= 0)
+        if (order >= 0)
         {
 
             timeArray[0] = 0;
@@ -175,10 +175,10 @@ public class SystemTime : MonoBehaviour {
         else
         {
 
-            timeArray[0] = temp.Days;
-            timeArray[1] = temp.Hours;
-            timeArray[2] = temp.Minutes;
-            timeArray[3] = temp.Seconds;
+            timeArray[0] = diff.Days;
+            timeArray[1] = diff.Hours;
+            timeArray[2] = diff.Minutes;
+            timeArray[3] = diff.Seconds;
         }
 
         return timeArray;
@@ -211,30 +211,30 @@ public class SystemTime : MonoBehaviour {
     /// Mils the second to hour.
     /// </summary>
     /// <returns>The second to hour.</returns>
-    /// <param name="second">Second.</param>
-    public static int MilliSecondToHour(int second)
+    /// <param name="millisecond">Milliseconds.</param>
+    public static int MilliSecondToHour(int millisecond)
     {
-        DateTime d = new DateTime(second * TimeSpan.TicksPerMillisecond);
+        DateTime d = new DateTime(millisecond * TimeSpan.TicksPerMillisecond);
         return d.Hour;
     }
     /// <summary>
     /// Mils the second to minute.
     /// </summary>
     /// <returns>The second to minute.</returns>
-    /// <param name="second">Second.</param>
-    public static int MilliSecondToMinute(int second)
+    /// <param name="millisecond">Milliseconds.</param>
+    public static int MilliSecondToMinute(int millisecond)
     {
-        DateTime d = new DateTime(second * TimeSpan.TicksPerMillisecond);
+        DateTime d = new DateTime(millisecond * TimeSpan.TicksPerMillisecond);
         return d.Minute;
     }
     /// <summary>
     /// Mils the second to second.
     /// </summary>
     /// <returns>The second to second.</returns>
-    /// <param name="second">Second.</param>
-    public static int MilliSecondToSecond(int second)
+    /// <param name="millisecond">Milliseconds.</param>
+    public static int MilliSecondToSecond(int millisecond)
     {
-        DateTime d = new DateTime(second * TimeSpan.TicksPerMillisecond);
+        DateTime d = new DateTime(millisecond * TimeSpan.TicksPerMillisecond);
         return d.Second;
     }
 
