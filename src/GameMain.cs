@@ -928,10 +928,10 @@ public class GameMain : MonoBehaviour
             }
 
             // 计算除数
-            float subtract = finalWidth / (float)screenWidth;
+            float widthRatio = finalWidth / (float)screenWidth;
 
             // 变量1<实际分辨率以下 变量1≥实际分辨率放弃。
-            if (subtract < 1f)
+            if (widthRatio < 1f)
             {
                 scaleWidth = finalWidth;
                 scaleHeight = finalHeight;
