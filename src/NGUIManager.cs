@@ -32,8 +32,6 @@ public class NGUIManager : MonoBehaviour
     static GameObject rootObj = null;
     static GameObject rootObj2 = null;
 
-    static AssetBundleManage.LoadDelegate hh;
-
     public delegate void UiCallback(NGUIWraper wraper);
 
     public static GameObject RootUI

@@ -35,7 +35,6 @@ public class TopDragItem : MonoBehaviour
 
 	public LuaTable data;
 
-    static Comparison<Transform> kk;
     protected virtual void OnDragStart()
     {
         // The root sets IsTrigger to false for slots beyond the data, which makes those items
