@@ -292,7 +292,7 @@ public class AudioMgr : MonoBehaviour
 
     void InstanceAudio(GameObject go)
     {
-        GameObject inst_go = GameObject.Instantiate(go) as GameObject;
+        GameObject inst_go = GameObject.Instantiate(go);
         inst_go.transform.SetParent(transform);
         inst_go.transform.localPosition = Vector3.zero;
         AudioSource asc = inst_go.GetComponent<AudioSource>();

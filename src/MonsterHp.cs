@@ -43,7 +43,7 @@ public class MonsterHp : MonoBehaviour
         Quaternion rot = resMonsterHpbar.transform.localRotation;
         Vector3 scale = resMonsterHpbar.transform.localScale;
 
-        GameObject ui = GameObject.Instantiate(resMonsterHpbar) as GameObject;
+        GameObject ui = GameObject.Instantiate(resMonsterHpbar);
         GameObject parentrootUI = GameObject.Find("ngui_root");
         ui.transform.parent = parentrootUI.transform;
         ui.transform.localPosition = pos ;

@@ -15,7 +15,7 @@ public class MonsterHurtHp : MonoBehaviour
         Quaternion rot = resMonsterHurtHp.transform.localRotation;
         Vector3 scale = resMonsterHurtHp.transform.localScale;
 
-        GameObject ui = GameObject.Instantiate(resMonsterHurtHp) as GameObject;
+        GameObject ui = GameObject.Instantiate(resMonsterHurtHp);
 
         GameObject parentrootUI = GameObject.Find("ngui_root");
         ui.transform.parent = parentrootUI.transform;

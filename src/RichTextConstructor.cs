@@ -105,7 +105,7 @@ public class RichTextConstructor : MonoBehaviour {
 
 			for (int i = 0; i < textLength; ++i)
 			{
-				int c = (int)text[i];
+				int c = text[i];
 
 				if (c == 10)
 				{
