@@ -47,8 +47,9 @@ public class NGUIWraper
     {
 	
     }
-    private float[] _local_pos = new float[3];[DoNotToLua]
-	    public NGUIWraper(GameObject go)
+    private float[] _local_pos = new float[3];
+    [DoNotToLua]
+    public NGUIWraper(GameObject go)
     {
         if (go==null)
         {
