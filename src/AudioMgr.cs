@@ -44,11 +44,11 @@ public class AudioMgr : MonoBehaviour
             bgm_volume = value;
             foreach (var item in dicCount)
             {
-                foreach (AudioMgr var in item.Value)
+                foreach (AudioMgr audio in item.Value)
                 {
-                    if (var.type == 1 && var.audioSource != null)
+                    if (audio.type == 1 && audio.audioSource != null)
                     {
-                        var.audioSource.volume = bgm_volume;
+                        audio.audioSource.volume = bgm_volume;
                     }
                 }
             }
@@ -67,11 +67,11 @@ public class AudioMgr : MonoBehaviour
             audio_volume = value;
             foreach (var item in dicCount)
             {
-                foreach (AudioMgr var in item.Value)
+                foreach (AudioMgr audio in item.Value)
                 {
-                    if (var.type == 0 && var.audioSource != null)
+                    if (audio.type == 0 && audio.audioSource != null)
                     {
-                        var.audioSource.volume = audio_volume;
+                        audio.audioSource.volume = audio_volume;
                     }
                 }
             }

@@ -21,9 +21,9 @@ public class MonsterHp : MonoBehaviour
 
             gameObject.transform.Find("normal").gameObject.SetActive(true);
             //ui血条改变
-            Transform thisThred = gameObject.transform.Find("normal/progress");
-            UIProgressBar baruiPos = thisThred.gameObject.GetComponent<UIProgressBar>();
-            baruiPos.value = hpProgress;
+            Transform progress = gameObject.transform.Find("normal/progress");
+            UIProgressBar progressBar = progress.gameObject.GetComponent<UIProgressBar>();
+            progressBar.value = hpProgress;
 
             startShowUITime = Time.realtimeSinceStartup;
         }

@@ -887,8 +887,8 @@ public class NGUIWraper
     //设置动态加载出来的模型
     public void SetUITexture(string assetname, string panelname)
     {
-        UITexture text = go.GetComponent<UITexture>();
-        if (text == null)
+        UITexture texture = go.GetComponent<UITexture>();
+        if (texture == null)
         {
             TDDebug.Error("can not find component UITexture in" + go.name);
             return;
@@ -906,8 +906,8 @@ public class NGUIWraper
                                                         return;
                                                     }
                                                     Material mat = asset as Material;
-                                                    if(text.mainTexture!=mat )
-                                                        text.material = mat;
+                                                    if(texture.mainTexture!=mat )
+                                                        texture.material = mat;
                                                 });
     }
 
@@ -3013,23 +3013,23 @@ public class NGUIWraper
     //----Update UITexture-----
 	public void SetUITextureFromSA(string imagename)
     {
-        UITexture text = go.GetComponent<UITexture>();
-        if (text == null)
+        UITexture texture = go.GetComponent<UITexture>();
+        if (texture == null)
         {
             TDDebug.Error("can not find component UITexture in" + go.name);
             return;
         }
-        NGUIManager.GetInstance().SetUITexture(text,imagename);
+        NGUIManager.GetInstance().SetUITexture(texture,imagename);
     }
 
     public void ReleaseUITexure()
     {
-        UITexture text = go.GetComponent<UITexture>();
-        if (text == null)
+        UITexture texture = go.GetComponent<UITexture>();
+        if (texture == null)
         {
             TDDebug.Error("can not find component UITexture in" + go.name);
             return;
         }
-        NGUIManager.GetInstance().ReleaseUITexture(text);
+        NGUIManager.GetInstance().ReleaseUITexture(texture);
     }
 }
