@@ -161,7 +161,7 @@ public class NGUIEventPlayAnim : MonoBehaviour {
             {
                 tweens[i].onFinished.Clear();
                 EventDelegate.Set(tweens[i].onFinished, () => {
-                    bool isSucc = NGUIManager.Release(gameObject);
+                    NGUIManager.Release(gameObject);
                     if (callback != null)
                     {
                         callback();

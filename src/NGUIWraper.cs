@@ -202,8 +202,7 @@ public class NGUIWraper
     }
 	//旋转
 	public void SetRotate(float x,float y,float z){
-		Quaternion quaternion = Quaternion.identity;
-		this.go.transform.rotation = quaternion;
+		this.go.transform.rotation = Quaternion.identity;
 		this.go.transform.Rotate (x,y,z);
 	}
 
