@@ -291,7 +291,7 @@ public class NGUIWraper
 
         for (int i = 0; i < labels.Length; i++)
         {
-            if(state==3)
+            if(state==(int)UIButtonColor.State.Disabled)
             {
                 labels[i].color = new Color(0.85098040103912f,0.85098040103912f,0.85098040103912f);
                 labels[i].effectColor = new Color(0.38823530077934f,0.38823530077934f,0.38823530077934f);
@@ -307,7 +307,7 @@ public class NGUIWraper
 
 
         BoxCollider collider = go.GetComponent<BoxCollider>();
-        if(state==3)
+        if(state==(int)UIButtonColor.State.Disabled)
         {
             if(collider!=null)
                 collider.enabled = false;
