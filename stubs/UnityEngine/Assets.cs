@@ -71,7 +71,7 @@ namespace UnityEngine
 		public event Action<AsyncOperation> completed;
 	}
 
-	/// <summary>Stand-in only: reads the plain description files (PLAN.md "Data") into assets.</summary>
+	/// <summary>Stand-in only: reads the plain description files (README "Data") into assets.</summary>
 	public static class AssetFiles
 	{
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
