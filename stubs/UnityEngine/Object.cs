@@ -121,7 +121,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.sceneIndex = -1;
+			if (go != null) go.transform.root.gameObject.sceneHandle = -1;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { var a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
@@ -148,7 +148,7 @@ namespace UnityEngine
 		readonly Transform m_Transform;
 		bool m_Active = true;
 		internal bool m_WasActive;
-		internal int sceneIndex;
+		internal int sceneHandle;
 		public int layer;
 		public string tag = "Untagged";
 
@@ -156,11 +156,11 @@ namespace UnityEngine
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
-			sceneIndex = SceneManagement.SceneManager.ActiveIndex;
+			sceneHandle = SceneManagement.SceneManager.ActiveHandle;
 			m_Transform = new Transform();
 			m_Transform.Attach(this);
 			m_Components.Add(m_Transform);
-			if (s_Loading) { sceneIndex = -2; return; }
+			if (s_Loading) { sceneHandle = -2; return; }
 			s_All.Add(this);
 			m_WasActive = true;
 			foreach (var t in components) AddComponent(t);
@@ -171,7 +171,7 @@ namespace UnityEngine
 		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy { get { return m_Active && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); } }
 		public bool isStatic { get; set; }
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.SceneAt(transform.root.gameObject.sceneIndex); } }
+		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.SceneAt(transform.root.gameObject.sceneHandle); } }
 		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
@@ -428,7 +428,7 @@ namespace UnityEngine
 			if (m_Parent != null) m_Parent.m_Children.Remove(this);
 			m_Parent = p;
 			if (p != null) p.m_Children.Add(this);
-			else gameObject.sceneIndex = SceneManagement.SceneManager.ActiveIndex;
+			else gameObject.sceneHandle = SceneManagement.SceneManager.ActiveHandle;
 			if (worldPositionStays)
 			{
 				position = pos; rotation = rot;

@@ -20,7 +20,7 @@ namespace UnityEngine.SceneManagement
 		public GameObject[] GetRootGameObjects()
 		{
 			int h = m_Handle;
-			return GameObject.s_All.Where(g => g.transform.parent == null && g.sceneIndex == h).ToArray();
+			return GameObject.s_All.Where(g => g.transform.parent == null && g.sceneHandle == h).ToArray();
 		}
 		public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
 		public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
@@ -35,7 +35,7 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Stand-in only: scene descriptions that asset bundles brought, by scene name.</summary>
 		internal static readonly Dictionary<string, string> s_BundleScenes = new Dictionary<string, string>();
 
-		internal static int ActiveIndex { get { return s_Active; } }
+		internal static int ActiveHandle { get { return s_Active; } }
 		internal static Scene SceneAt(int handle) { return handle == -1 ? new Scene { m_Handle = -1, m_Name = "DontDestroyOnLoad" } : s_Loaded.FirstOrDefault(s => s.m_Handle == handle); }
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
