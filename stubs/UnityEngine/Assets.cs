@@ -97,7 +97,7 @@ namespace UnityEngine
 		{
 			ext = ext.ToLowerInvariant();
 			Object o;
-			if (ext == ".prefab") o = Describe(Encoding.UTF8.GetString(bytes))[0];
+			if (ext == ".prefab") o = Build(Encoding.UTF8.GetString(bytes))[0];
 			else if (ext == ".asset") o = ReadSettings(Encoding.UTF8.GetString(bytes), wanted);
 			else if ((ext == ".png" || ext == ".jpg") && !typeof(TextAsset).IsAssignableFrom(wanted)) { var tex = new Texture2D(2, 2); tex.LoadImage(bytes); o = tex; }
 			else o = new TextAsset(name, bytes);
@@ -126,7 +126,7 @@ namespace UnityEngine
 		/// `Name [layer=L] [tag=T] [active=false] [pos=x,y,z] [rot=x,y,z] [scale=x,y,z]`; a line `+Type [field=value ...]` adds a component
 		/// to the object above it. Names and values with spaces are quoted; `@path` refers to an object of the same description.
 		/// </summary>
-		public static List<GameObject> Describe(string text)
+		public static List<GameObject> Build(string text)
 		{
 			var roots = new List<GameObject>();
 			var stack = new List<KeyValuePair<int, GameObject>>();

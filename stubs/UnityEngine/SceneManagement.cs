@@ -73,7 +73,7 @@ namespace UnityEngine.SceneManagement
 			if (mode == LoadSceneMode.Single) s_Active = scene.m_Handle;
 			int keep = s_Active;
 			s_Active = scene.m_Handle;
-			foreach (var root in AssetFiles.Describe(text))
+			foreach (var root in AssetFiles.Build(text))
 			{
 				var go = Object.Instantiate(root);
 				go.name = root.name;

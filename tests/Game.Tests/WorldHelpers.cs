@@ -80,7 +80,7 @@ public abstract class WorldEnv : TestEnv
 	protected static GameObject Place(string description)
 	{
 		GameObject last = null;
-		foreach (var root in AssetFiles.Describe(description)) { last = Object.Instantiate(root); last.name = root.name; }
+		foreach (var root in AssetFiles.Build(description)) { last = Object.Instantiate(root); last.name = root.name; }
 		return last;
 	}
 
