@@ -2,11 +2,11 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J36-J39: actors as Lua makes and drives them through ActorWraper.
+// Actors as Lua makes and drives them through ActorWraper.
 public class ActorTests : WorldEnv
 {
 	[Fact]
-	public void J36_CreateTransformPointsSwitchesAndDestroy()
+	public void CreateTransformPointsSwitchesAndDestroy()
 	{
 		Boot("", Actor("hero"));
 		var a = Await(@"ActorWraper.Create('hero', 2, function(a) actor = a end)", "actor");
@@ -32,7 +32,7 @@ public class ActorTests : WorldEnv
 	}
 
 	[Fact]
-	public void J37_StatesSpeedCrossFadeEndCallbacksAndStateEffects()
+	public void StatesSpeedCrossFadeEndCallbacksAndStateEffects()
 	{
 		// attack01 carries the end event an artist puts on a clip
 		Boot("", Actor("hero", Model, Controller.Replace("attack01 0.5", "attack01 0.5 event=0.5:AnimeCallBack:attack01_end")));
@@ -81,7 +81,7 @@ public class ActorTests : WorldEnv
 ";
 
 	[Fact]
-	public void J38_LaneJumpMoveAndNavigation()
+	public void LaneJumpMoveAndNavigation()
 	{
 		Boot("", Actor("hero"));
 		Place(Lane);
@@ -146,7 +146,7 @@ public class ActorTests : WorldEnv
 
 
 	[Fact]
-	public void J39_LooksGeometryHangingPointsTogglesAndTouchGiriCalls()
+	public void LooksGeometryHangingPointsTogglesAndTouchGiriCalls()
 	{
 		Boot("", Actor("hero", Showcase), Actor("pet"));
 		Await(@"ActorWraper.Create('hero', 1, function(a) actor = a end)

@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J1-J7: the client started as the host starts it (LoginScene, then the [RuntimeInitializeOnLoadMethod] methods, then frames).
+// The client started as the host starts it (LoginScene, then the [RuntimeInitializeOnLoadMethod] methods, then frames).
 public class BootTests : TestEnv
 {
 	public BootTests()

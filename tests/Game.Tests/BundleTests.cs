@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J22 asset bundles and J23 scenes from Lua: shipped bundles listed by the package list, one more on the patch site for on-demand download.
+// Asset bundles and scenes from Lua: shipped bundles listed by the package list, one more on the patch site for on-demand download.
 public class BundleTests : UpdateEnv
 {
 	// InstallPackage -> CheckVersions(1) -> Complete -> AssetBundleManage.Init -> InitComplete, as the start script chains them

@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J41-J43: the strategy camera (CameraWraper/GameCamera), the orbit cameras and CameraManager, driven by Lua and a player's fingers.
+// The strategy camera (CameraWraper/GameCamera), the orbit cameras and CameraManager, driven by Lua and a player's fingers.
 public class CameraTests : WorldEnv
 {
 	const string Ground = "ground layer=Ground pos=0,-0.5,0\n  +BoxCollider size=1000,1,1000\n";
@@ -22,7 +22,7 @@ public class CameraTests : WorldEnv
 	static Vector3 CamPos() { LuaTest.Run("__c = CameraWraper.GetCameraPos()"); return new Vector3((float)Num("__c[1]"), (float)Num("__c[2]"), (float)Num("__c[3]")); }
 
 	[Fact]
-	public void J41_LoadConfigureDragPinchMoveCentreShakeAndLight()
+	public void LoadConfigureDragPinchMoveCentreShakeAndLight()
 	{
 		Load();
 		var cam = GameCamera.mainCamera;
@@ -130,7 +130,7 @@ public class CameraTests : WorldEnv
 	}
 
 	[Fact]
-	public void J42_OrbitCamerasFollowOrbitZoomShakeAndHide()
+	public void OrbitCamerasFollowOrbitZoomShakeAndHide()
 	{
 		Boot();
 		Place("target pos=0,0,0\n");
@@ -178,7 +178,7 @@ public class CameraTests : WorldEnv
 	}
 
 	[Fact]
-	public void J43_CameraManagerFollowsSwitchesBlendsAndShakes()
+	public void CameraManagerFollowsSwitchesBlendsAndShakes()
 	{
 		var target = new GameObject("hero").transform;
 		var cm = CameraManager.GetInstance();

@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J40: effects as Lua makes them through EffectWraper and GameEffectManager, on an EFFECT bundle.
+// Effects as Lua makes them through EffectWraper and GameEffectManager, on an EFFECT bundle.
 public class EffectTests : WorldEnv
 {
 	const string Link = "fx\n  Start\n    +LighteningScript\n  End\n  +ParticleSystem\n";
@@ -31,7 +31,7 @@ public class EffectTests : WorldEnv
 	static Vector3 Pos(string e) { LuaTest.Run("__p = " + e + ":GetPos()"); return new Vector3((float)Num("__p[1]"), (float)Num("__p[2]"), (float)Num("__p[3]")); }
 
 	[Fact]
-	public void J40_EveryTypeArrivesOrStaysAndTheWraperMovesIt()
+	public void EveryTypeArrivesOrStaysAndTheWraperMovesIt()
 	{
 		Start();
 		LuaTest.Run(@"

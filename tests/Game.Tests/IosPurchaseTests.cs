@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J47 IPAWraper called from Lua, with the iOS store stand-in (unavailable); the plug-in's answers come as UnitySendMessage to "_IOSPaySDK".
+// IPAWraper called from Lua, with the iOS store stand-in (unavailable); the plug-in's answers come as UnitySendMessage to "_IOSPaySDK".
 public class IosPurchaseTests : TestEnv
 {
 	readonly string savedOrder;

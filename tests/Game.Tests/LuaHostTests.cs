@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J9: LuaManager boots SLua with every binder of BindCustom, loads the encrypted start script and a pack, and Lua reaches the C# classes.
+// LuaManager boots SLua with every binder of BindCustom, loads the encrypted start script and a pack, and Lua reaches the C# classes.
 public class LuaHostTests : TestEnv
 {
 	const string Supdate = @"

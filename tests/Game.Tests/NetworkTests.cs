@@ -10,7 +10,7 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-// J24 the game connection, J10 the JSON bridge, J11 logging: from Lua through the binding.
+// The game connection, the JSON bridge, logging: from Lua through the binding.
 public class NetworkTests : TestEnv
 {
 	const string Key = "0123456789abcdef";

@@ -5,7 +5,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J46 SDKWraper over JapanSDK and J48 MSDK, called from Lua, answered by the Android activity and Twitter stand-ins.
+// SDKWraper over JapanSDK and MSDK, called from Lua, answered by the Android activity and Twitter stand-ins.
 public class SdkTests : TestEnv
 {
 	readonly bool mainLoginRun;

@@ -5,7 +5,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
 
-// J12 config, J13 language strings, J14 time, J21 file helpers, and the socket frames' buffers.
+// Config, language strings, time, file helpers, and the socket frames' buffers.
 public class SettingsTests : TestEnv
 {
 	[Fact]

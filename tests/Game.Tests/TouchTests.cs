@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J44, J45: touch and drag components and the GameObject handle, with a player's fingers and Lua.
+// Touch and drag components and the GameObject handle, with a player's fingers and Lua.
 public class TouchTests : WorldEnv
 {
 	const string City = @"LayerMover
@@ -15,7 +15,7 @@ public class TouchTests : WorldEnv
 ";
 
 	[Fact]
-	public void J44_CityScrollsFlicksAndTapsReachLua()
+	public void CityScrollsFlicksAndTapsReachLua()
 	{
 		Boot("function city_scene_click(s) clicked = s end");
 		Place(City);
@@ -39,7 +39,7 @@ public class TouchTests : WorldEnv
 	}
 
 	[Fact]
-	public void J44_RayTapsReportTheHitAndPointHelpersAnswer()
+	public void RayTapsReportTheHitAndPointHelpersAnswer()
 	{
 		Boot();
 		Place("\"Main Camera\" tag=MainCamera pos=0,10,-10 rot=45,0,0\n  +Camera\nrock\n  +BoxCollider size=2,2,2\n");
@@ -55,7 +55,7 @@ public class TouchTests : WorldEnv
 	}
 
 	[Fact]
-	public void J44_TouchGiriOrganTapPlaysItsAnimationAndCallsLua()
+	public void TouchGiriOrganTapPlaysItsAnimationAndCallsLua()
 	{
 		Boot("", Actor("hero", Showcase));
 		Await(@"ActorWraper.Create('hero', 1, function(a) actor = a end)", "actor");
@@ -70,7 +70,7 @@ public class TouchTests : WorldEnv
 	}
 
 	[Fact]
-	public void J44_RotateGyroAndSpinComponentsTurnAndMoveTheirObjects()
+	public void RotateGyroAndSpinComponentsTurnAndMoveTheirObjects()
 	{
 		Boot();
 		var go = Place("spinner\n  +RotateAnim Speed=0,30,0 IsAuto=false\n  +RotateY speed=90\n  +GyroMove x_speed=2 y_speed=2 Max_X=1 Max_Y=0.5\n  +SpinWithMouse\n");
@@ -133,7 +133,7 @@ public class TouchTests : WorldEnv
 	}
 
 	[Fact]
-	public void J45_GameObjectHandleAsLuaUsesIt()
+	public void GameObjectHandleAsLuaUsesIt()
 	{
 		Boot();
 		Place("\"Main Camera\" tag=MainCamera pos=0,10,-10\n  +Camera\nbox tag=Respawn\n  +Animator\n  +Camera\n  lid\n    hinge\n");

@@ -3,7 +3,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J35 AudioMgr from Lua (sounds from the audio bundles, volume, stop, pool limits, camera binding) and UIPerform triggers.
+// AudioMgr from Lua (sounds from the audio bundles, volume, stop, pool limits, camera binding) and UIPerform triggers.
 public class UiAudioTests : UiTestEnv
 {
 	void Sounds()

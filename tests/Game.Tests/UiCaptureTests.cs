@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J8: SystemWraper.CaptureCamera photographs through the second UI root's camera into a PNG in the write path.
+// SystemWraper.CaptureCamera photographs through the second UI root's camera into a PNG in the write path.
 public class UiCaptureTests : UiTestEnv
 {
 	[Fact]

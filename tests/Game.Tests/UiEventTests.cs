@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J28 UI events reach the Lua functions registered through NGUIWraper with the forwarders' arguments.
+// UI events reach the Lua functions registered through NGUIWraper with the forwarders' arguments.
 public class UiEventTests : UiTestEnv
 {
 	const string Pad = @"

@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J33 the fruit machine (FruitsScript) and drag reordering (TopDragItem, TopDragItemRoot) driven from Lua.
+// The fruit machine (FruitsScript) and drag reordering (TopDragItem, TopDragItemRoot) driven from Lua.
 public class UiGameTests : UiTestEnv
 {
 	const string Game = @"

@@ -4,7 +4,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J27 lists: grid items from Lua (add, remove, clear, Lua sort), scroll views, wrap-content lists, NavigateScrollView, ScrollScaleItem.
+// Lists: grid items from Lua (add, remove, clear, Lua sort), scroll views, wrap-content lists, NavigateScrollView, ScrollScaleItem.
 public class UiListTests : UiTestEnv
 {
 	const string Lists = @"

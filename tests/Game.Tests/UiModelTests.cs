@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J32 3D models in the UI: RT3DModelShow (layer pool, camera, render texture), its release, SpinWithMouse, and the Rt3DModel calls.
+// 3D models in the UI: RT3DModelShow (layer pool, camera, render texture), its release, SpinWithMouse, and the Rt3DModel calls.
 public class UiModelTests : UiTestEnv
 {
 	const string Show = @"

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J34 draw order helpers on a loaded panel: UIDepth, UIViewport, EffectUiQueue (SetRenderQueue from Lua), UguiEffectQueue.
+// Draw order helpers on a loaded panel: UIDepth, UIViewport, EffectUiQueue (SetRenderQueue from Lua), UguiEffectQueue.
 public class UiOrderTests : UiTestEnv
 {
 	const string Fx = @"

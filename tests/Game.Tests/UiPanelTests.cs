@@ -3,7 +3,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J25 panels: Load builds the manager and root, Show/Hide/Release play the panel's tween groups, ShowAnim/HideAnim, TdBlur.
+// Panels: Load builds the manager and root, Show/Hide/Release play the panel's tween groups, ShowAnim/HideAnim, TdBlur.
 public class UiPanelTests : UiTestEnv
 {
 	const string Bag = @"

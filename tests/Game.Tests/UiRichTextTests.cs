@@ -4,7 +4,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J30 SetRichText: rows wrapped to the width, colours carried across wrapped lines, images, animated images and URL clicks.
+// SetRichText: rows wrapped to the width, colours carried across wrapped lines, images, animated images and URL clicks.
 public class UiRichTextTests : UiTestEnv
 {
 	const string Chat = @"

@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J29 tweens and animation driven from Lua: tweeners, finish callbacks, Animation/Animator, TweenValue over iTween, PathTravel, frame animation.
+// Tweens and animation driven from Lua: tweeners, finish callbacks, Animation/Animator, TweenValue over iTween, PathTravel, frame animation.
 public class UiTweenTests : UiTestEnv
 {
 	const string Fx = @"

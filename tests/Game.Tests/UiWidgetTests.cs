@@ -3,7 +3,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J26 widgets and hierarchy through NGUIWraper as Lua calls it; J13 LocalizationText.
+// Widgets and hierarchy through NGUIWraper as Lua calls it; LocalizationText.
 public class UiWidgetTests : UiTestEnv
 {
 	const string Form = @"

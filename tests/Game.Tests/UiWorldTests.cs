@@ -2,7 +2,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// J31 UI over the world: widgets bound to actors and to other widgets, world/screen/UI conversions, MonsterHp, MonsterHurtHp, HUD text.
+// UI over the world: widgets bound to actors and to other widgets, world/screen/UI conversions, MonsterHp, MonsterHurtHp, HUD text.
 public class UiWorldTests : UiTestEnv
 {
 	const string Hud = @"

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J16-J21 from Lua through the binding: package list install, update against the stand-in patch server, on-demand files, repair, the update screen, file helpers.
+// From Lua through the binding: package list install, update against the stand-in patch server, on-demand files, repair, the update screen, file helpers.
 public class UpdateTests : UpdateEnv
 {
 	const string Start = @"
