@@ -7,7 +7,7 @@ using SLua;
 using UnityEngine;
 using Xunit;
 
-// The UI jobs' world: bundles (zips of prefab descriptions) in the write path, listed as downloaded, and the Lua host booted with the manifests loaded.
+// The UI tests' world: bundles (zips of prefab descriptions) in the write path, listed as downloaded, and the Lua host booted with the manifests loaded.
 public abstract class UiTestEnv : TestEnv
 {
 	// The root every panel goes under: UIRoot and its UI camera (orthographic, sees the UI layer) with the audio parts RemoveUIAudio takes.

@@ -98,7 +98,7 @@ public abstract class UpdateEnv : TestEnv
 	protected static string ScreenText(string name) { return Screen(name).GetComponent<Text>().text; }
 	protected static void Press(string button) { Screen(button).GetComponent<Button>().onClick.Invoke(); }
 
-	/// <summary>An asset bundle as PLAN.md has it: a zip whose entries are its assets.</summary>
+	/// <summary>An asset bundle as the engine stand-in reads it: a zip whose entries are its assets.</summary>
 	protected static byte[] Zip(params (string entry, string text)[] entries)
 	{
 		var ms = new MemoryStream();
