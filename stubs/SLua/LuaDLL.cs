@@ -28,7 +28,7 @@ namespace SLua
         public static int lua_gettop(IntPtr l) => S(l).GetTop();
         public static void lua_settop(IntPtr l, int top) => S(l).SetTop(top);
         public static void lua_pop(IntPtr l, int n) => S(l).Pop(n);
-        public static LuaTypes lua_type(IntPtr l, int index) => (LuaTypes)(int)S(l).Type(index);
+        public static LuaTypes lua_type(IntPtr l, int index) => (LuaTypes)S(l).Type(index);
         public static bool lua_istable(IntPtr l, int index) => S(l).IsTable(index);
         public static void lua_newtable(IntPtr l) => S(l).NewTable();
         public static int lua_next(IntPtr l, int index) => S(l).Next(index) ? 1 : 0;
