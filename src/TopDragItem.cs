@@ -5,7 +5,6 @@
  * their entries in the root's Lua list. When the drag ends, the clone is destroyed, the item goes
  * back into the grid, the grid repositions and onDragTopItem fires.
  */
-using System;
 using UnityEngine;
 using SLua;
 public class TopDragItem : MonoBehaviour 

@@ -69,7 +69,6 @@ namespace UnityEngine
 				finally { m_Done = true; }
 			});
 		}
-		public WWW(string url, byte[] postData) : this(url, (WWWForm)null) { }
 
 		public string url { get; }
 		public bool isDone { get { return m_Done; } }
