@@ -142,7 +142,7 @@ public class AssetBundleManage:MonoBehaviour {
                 CacheAssetBundle.Remove(url);
             }
             if (assetBundle != null) {
-                assetBundle.Unload(unloadAllLoadedObjects);
+                assetBundle.Unload(false);
                 assetBundle = null;
             }
             asset = null;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using SLua;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,13 +14,17 @@ public class BundleTests : UpdateEnv
 	{
 		var lines = new List<string>();
 		foreach (var t in new[] { "ngui", "actor", "effect", "audio", "scenes" })
-			lines.Add(Ship("assetbundles/" + t + "/" + t, Zip(("AssetBundleManifest", t == "ngui" ? "panel.and: common.and\nextra.and: common.and\n" : ""))));
+			lines.Add(Ship("assetbundles/" + t + "/" + t, Zip(("AssetBundleManifest", t == "ngui" ? "panel.and: common.and\nextra.and: common.and\n" : t == "scenes" ? "level1.and: level1_dep.and\n" : ""))));
 		lines.Add(Ship("assetbundles/ngui/common.and", Zip(("common.txt", "shared"))));
 		lines.Add(Ship("assetbundles/ngui/panel.and", Zip(("panel.prefab", "panel\n  title\n"))));
 		for (int i = 0; i <= 20; i++) lines.Add(Ship("assetbundles/ngui/p" + i + ".and", Zip(("p" + i + ".prefab", "p" + i))));
 		lines.Add(Ship("assetbundles/ngui/broken.and", Bytes("not a zip")));
 		lines.Add(Ship("assetbundles/ngui/hero.and", Zip(("skin.txt", "skin"), ("hero.prefab", "hero\n"))));
-		foreach (var s in new[] { "level1", "level2" }) lines.Add(Ship("assetbundles/scenes/" + s + ".and", Zip((s + ".scene", s + "_root\n"))));
+		foreach (var s in new[] { "level1", "level2" }) lines.Add(Ship("assetbundles/scenes/" + s + ".and", Zip((s + ".scene", s + "_root\n" + (s == "level1" ? "  Sign\n    +RawImage texture=level1_tex\n" : "")))));
+		// level1's Sign shows a texture of its dependency bundle
+		var dep = new MemoryStream();
+		using (var zip = new ZipArchive(dep, ZipArchiveMode.Create, true)) using (var e = zip.CreateEntry("level1_tex.png").Open()) e.Write(new Texture2D(3, 5).EncodeToPNG());
+		lines.Add(Ship("assetbundles/scenes/level1_dep.and", dep.ToArray()));
 		PackageList(lines);
 		Publish("2", Serve("2", "assetbundles/ngui/extra.and", Zip(("extra.prefab", "extra")), 2), Serve("2", "assetbundles/scenes/level3.and", Zip(("level3.scene", "level3_root\n")), 2));
 		GameMain.res_suffix = ".and";
@@ -140,6 +145,10 @@ ok2 = sm:LoadScene('level2', 0)");
 		Assert.Equal(1.0, (double)LuaTest.Get("prog"), 3);
 		Assert.Equal("level1", SceneManager.GetActiveScene().name);
 		Assert.False(SceneManager.GetSceneByName("LoginScene").isLoaded);
+		// the bundles go back to the pool once the scene is done, and what the scene shows of them stays
+		var sign = GameObject.Find("Sign").GetComponent<UnityEngine.UI.RawImage>().texture;
+		Assert.True(sign != null);
+		Assert.Equal(("level1_tex", 3, 5), (sign.name, sign.width, sign.height));
 
 		Lua("sm:LoadScene('level2', 1, function() loaded = 'level2' end)");
 		Until(() => Equals(LuaTest.Get("loaded"), "level2"), "level2");
