@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using SLua;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,9 +21,7 @@ public class BundleTests : UpdateEnv
 		lines.Add(Ship("assetbundles/ngui/hero.and", Zip(("skin.txt", "skin"), ("hero.prefab", "hero\n"))));
 		foreach (var s in new[] { "level1", "level2" }) lines.Add(Ship("assetbundles/scenes/" + s + ".and", Zip((s + ".scene", s + "_root\n" + (s == "level1" ? "  Sign\n    +RawImage texture=level1_tex\n" : "")))));
 		// level1's Sign shows a texture of its dependency bundle
-		var dep = new MemoryStream();
-		using (var zip = new ZipArchive(dep, ZipArchiveMode.Create, true)) using (var e = zip.CreateEntry("level1_tex.png").Open()) e.Write(new Texture2D(3, 5).EncodeToPNG());
-		lines.Add(Ship("assetbundles/scenes/level1_dep.and", dep.ToArray()));
+		lines.Add(Ship("assetbundles/scenes/level1_dep.and", Zip(("level1_tex.png", new Texture2D(3, 5).EncodeToPNG()))));
 		PackageList(lines);
 		Publish("2", Serve("2", "assetbundles/ngui/extra.and", Zip(("extra.prefab", "extra")), 2), Serve("2", "assetbundles/scenes/level3.and", Zip(("level3.scene", "level3_root\n")), 2));
 		GameMain.res_suffix = ".and";

@@ -99,12 +99,13 @@ public abstract class UpdateEnv : TestEnv
 	protected static void Press(string button) { Screen(button).GetComponent<Button>().onClick.Invoke(); }
 
 	/// <summary>An asset bundle as the engine stand-in reads it: a zip whose entries are its assets.</summary>
-	protected static byte[] Zip(params (string entry, string text)[] entries)
+	protected static byte[] Zip(params (string entry, string text)[] entries) { return Zip(Array.ConvertAll(entries, e => (e.entry, Bytes(e.text)))); }
+	protected static byte[] Zip(params (string entry, byte[] bytes)[] entries)
 	{
 		var ms = new MemoryStream();
 		using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-			foreach (var (entry, text) in entries)
-				using (var w = new StreamWriter(zip.CreateEntry(entry).Open(), new UTF8Encoding(false))) w.Write(text);
+			foreach (var (entry, bytes) in entries)
+				using (var s = zip.CreateEntry(entry).Open()) s.Write(bytes);
 		return ms.ToArray();
 	}
 }
